@@ -1,0 +1,103 @@
+using UnityEngine;
+using UnityEngine.Networking;
+using System;
+using Thirdweb;
+using UnityEngine.UI;
+using System.Threading.Tasks;
+
+
+
+/// <summary>
+/// Runs UnityWebRequest calls and returns the parsed body together with a status code.
+/// </summary>
+public class AsyncHelper
+{
+   public  async Task<(T,int)> PostReq<T>(string url,T exitClass,WWWForm form)
+    {
+        Debug.Log("111111111111111111111111111111111111111111111111111111");
+
+        // Task.Run hands back the inner task, and awaiting it once yields that task, so Item1 and
+        // Item2 here are taken from the finished tuple.
+        var Task = await System.Threading.Tasks.Task.Run(()=>{return PostTask<T>(url,exitClass,form); });
+       
+       Debug.Log("222222222222222222222222222222222222222222222222222222");
+        // Reorders the tuple to (parsed object, status code) and drops the raw response text.
+        return (Task.Item2,Task.Item1);
+    }
+
+
+    public (T,int) GetReq<T>(string url,T exitClass)
+    {
+        // Reading Result blocks the calling thread until the request completes.
+        var Task = System.Threading.Tasks.Task.Run(()=>{return GetTask<T>(url,exitClass); });
+        return (Task.Result.Item2,Task.Result.Item1);
+    }
+
+
+    //============================================================================
+
+   
+     private async Task<(int,T,string)> GetTask<T>(string url,T exitClass)
+    {
+        UnityWebRequest webRequest = UnityWebRequest.Get(url);
+            UnityWebRequestAsyncOperation Operation = webRequest.SendWebRequest();
+            // Polls the operation by yielding instead of blocking, so the caller is not held up
+            // while the request is in flight.
+            while (!Operation.isDone)
+            {
+               await System.Threading.Tasks.Task.Yield();
+            }
+
+
+            if (webRequest.result == UnityWebRequest.Result.Success)
+            {
+
+                int ursCode =(int) webRequest.responseCode;
+                // Only an exact 200 is parsed; any other success code falls through to the generic
+                // 400 result.
+                if(ursCode == 200)
+                {
+                    string responseData = webRequest.downloadHandler.text; 
+                    exitClass = JsonUtility.FromJson<T>(responseData);
+                    return (ursCode,exitClass,responseData);
+                }
+
+            }
+
+            // Failures always report 400 and return exitClass as it was passed in.
+            return (400,exitClass,"There is An Error Check The Creds");
+    }
+
+
+     private async Task<(int,T,string)> PostTask<T>(string url,T exitClass,WWWForm form)
+    {
+        Debug.Log("33333333333333333333333333333333333333333333333333333");
+        UnityWebRequest webRequest = UnityWebRequest.Post(url,form);
+            UnityWebRequestAsyncOperation Operation = webRequest.SendWebRequest();
+
+            Debug.Log("444444444444444444444444444444444444444444444444444444");
+            while (!Operation.isDone)
+            {
+               await System.Threading.Tasks.Task.Yield();
+            }
+
+        Debug.Log("5555555555555555555555555555555555555555555555555555555");
+            // Same outcome rules as GetTask: only a 200 is deserialized, and everything else
+            // becomes 400 with the input object unchanged.
+            if (webRequest.result == UnityWebRequest.Result.Success)
+            {
+
+                int ursCode =(int) webRequest.responseCode;
+                if(ursCode == 200)
+                {
+                    string responseData = webRequest.downloadHandler.text; 
+                    exitClass = JsonUtility.FromJson<T>(responseData);
+                    return (ursCode,exitClass,responseData);
+                }
+
+            }
+
+            return (400,exitClass,"There is An Error Check The Creds");
+    }
+
+}
