@@ -1,0 +1,10 @@
+/// <summary>
+/// Rarity of a car.
+/// </summary>
+public enum CarCatagoory
+{
+    Common,
+    Rare,
+    Epic,
+    Legendary
+}

@@ -1,0 +1,30 @@
+// Stand-in for the engine's audio source: it keeps what it was told to play, and plays no sound.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+
+        public float volume { get; set; } = 1f;
+
+        public bool loop { get; set; }
+
+        public bool isPlaying { get; private set; }
+
+        /// <summary>How many times Play was called, and the last clip given to PlayOneShot.</summary>
+        public int playCount { get; private set; }
+
+        public AudioClip lastOneShot { get; private set; }
+
+        public void Play()
+        {
+            if (!isActiveAndEnabled) return;
+            isPlaying = true;
+            playCount++;
+        }
+
+        public void Stop() => isPlaying = false;
+
+        public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
+    }
+}

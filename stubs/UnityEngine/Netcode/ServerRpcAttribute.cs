@@ -1,0 +1,12 @@
+// Stand-in for the networking library's server call marker; in one process the method runs where
+// it is called.
+using System;
+
+namespace Unity.Netcode
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    public class ServerRpcAttribute : Attribute
+    {
+        public bool RequireOwnership { get; set; } = true;
+    }
+}
