@@ -174,8 +174,8 @@ public class LevelGenerator : MonoBehaviour
 
 
     /// <summary>
-    /// Lane-pattern names passed to the two-argument StaticObjectInstentiating; the current body of
-    /// that method ignores them.
+    /// Lane-pattern tags that the two-argument StaticObjectInstentiating puts on its obstacle;
+    /// NPCCar steers to the lane a tag names.
     /// </summary>
     private readonly string Lane0 = "SOBSLane 0";
     private readonly string Lane1 = "SOBSLane 1";
@@ -190,7 +190,7 @@ public class LevelGenerator : MonoBehaviour
     // different reterivable datas
     private int powerupsGenerated;
 
-    private List<StaticList> staticLists;
+    private List<StaticList> staticLists = new List<StaticList>();
     private float PositionX;
     /// <summary>
     /// Set once every remaining static group is Taken; GenerateStaticObstacles loops until this
@@ -200,9 +200,54 @@ public class LevelGenerator : MonoBehaviour
     private int FrontMovingObsCount;
     private int BackMovingObsCount;
 
+    /// <summary>
+    /// Lays the chapter's start piece, enough road pieces for carSpeed × raceDuration units, and the
+    /// last piece, whose position is the finish line's.
+    /// </summary>
     private void GenerateTrack()
     {
         var track = selectedChapter;
+        string[] roads = { straightTrackPrefab1Path, straightTrackPrefab2Path };
+        string start = startLinePrefabPath;
+        string finish = finishLinePrefabPath;
+        switch (track)
+        {
+            case ChapterLevel.DayCity:
+                roads = new[] { cityRoadTrackPrefab };
+                start = cityStartPrefab;
+                finish = cityFinishPrefab;
+                break;
+
+            case ChapterLevel.Space:
+                roads = new[] { spaceRoad };
+                start = spaceStartRoad;
+                finish = spaceLastRoad;
+                break;
+
+            case ChapterLevel.Jungle:
+                roads = new[] { jungletrack1Path, jungletrack2Path };
+                start = junglestartPath;
+                finish = junglefinishPath;
+                break;
+        }
+
+        distanceBetweenStartAndFinish = carSpeed * raceDuration;
+        trackLength = Mathf.CeilToInt(distanceBetweenStartAndFinish / trackSegmentWidth);
+        PlaceTrackPiece(start);
+        for (int i = 0; i < trackLength; i++)
+        {
+            PlaceTrackPiece(roads[i % roads.Length]);
+        }
+        finishLinePosition = new Vector3(trackOffset, 0);
+        PlaceTrackPiece(finish);
+        totalWidth = trackOffset;
+    }
+
+    private void PlaceTrackPiece(string path)
+    {
+        GameObject piece = Instantiate(LoadPrefab(path), new Vector3(trackOffset, 0), Quaternion.identity, generatedObjectsParent.transform);
+        AddGeneratedObject(piece);
+        trackOffset += trackSegmentWidth;
     }
     private void GeneratePowerups()
     {
@@ -213,6 +258,9 @@ public class LevelGenerator : MonoBehaviour
             if (PositionX <= PowerupObj.MaxSpawnRange)
             {
                 Vector2 pos = new Vector2(PositionX, 0);
+                Instantiate(powerupSet, pos, Quaternion.identity, generatedObjectsParent.transform);
+                powerupsGenerated++;
+                PositionX += PowerupObj.RandomGap();
             }
 
 
@@ -255,6 +303,8 @@ public class LevelGenerator : MonoBehaviour
 
                 GameObject obs = FrontMovingObstacles[UnityEngine.Random.Range(0, FrontMovingObstacles.Length)];
                 Vector2 pos = new Vector2(PositionX, PositionY);
+                Instantiate(obs, pos, Quaternion.identity, generatedObjectsParent.transform);
+                FrontMovingObsCount++;
 
                 PositionX += c_FrontMovingObs.RandomGap();
             }
@@ -266,8 +316,7 @@ public class LevelGenerator : MonoBehaviour
     {
         float PositionX = c_BackMovingObs.MinSpawnRange;
 
-        // RandomSpawnCount is re-evaluated each pass here too. PositionX is never advanced, so
-        // every pass that spawns uses MinSpawnRange.
+        // RandomSpawnCount is re-evaluated each pass here too.
         for (int i0 = 0; i0 < c_BackMovingObs.RandomSpawnCount(); i0++)
         {
             int spawn = UnityEngine.Random.Range(0, 4);
@@ -277,6 +326,9 @@ public class LevelGenerator : MonoBehaviour
             {
                 GameObject obs = BackMovingObstacles[UnityEngine.Random.Range(0, BackMovingObstacles.Length)];
                 Vector2 pos = new Vector2(PositionX, PositionY);
+                Instantiate(obs, pos, Quaternion.identity, generatedObjectsParent.transform);
+                BackMovingObsCount++;
+                PositionX += c_BackMovingObs.RandomGap();
             }
 
         }
@@ -296,7 +348,7 @@ public class LevelGenerator : MonoBehaviour
         if (TwoLaneSpawnCount > 0) GenerateObstaclesOnBulk(LaneType.TWO, TwoLaneSpawnCount);
         if (ThreeLaneSpawnCount > 0) GenerateObstaclesOnBulk(LaneType.THREE, ThreeLaneSpawnCount);
 
-        if (staticLists != null)
+        if (staticLists.Count > 0)
         {
             PositionX = StaticObs.MinSpawnRange;
             // Ends only when TakeStaticObjFromList sets T, so the list must eventually contain no
@@ -322,8 +374,7 @@ public class LevelGenerator : MonoBehaviour
         if (!staticLists[index].Taken)
         {
             PositionX += StaticObs.RandomGap();
-            // Both limits apply; finishLinePosition stays Vector3.zero unless it is set elsewhere,
-            // so with default values nothing is placed past X = 0.
+            // Both limits apply; finishLinePosition is set by GenerateTrack.
             if (PositionX < finishLinePosition.x && PositionX < StaticObs.MaxSpawnRange)
             {
                 Vector2 pos = new Vector2(PositionX, staticLists[index].Obj.position.y);
@@ -336,14 +387,12 @@ public class LevelGenerator : MonoBehaviour
                 }
                 DestroyImmediate(staticLists[index].Obj.gameObject);
                 staticLists[index].Taken = true;
-                return;
             }
             else
             {
 
                 DestroyImmediate(staticLists[index].Obj.gameObject);
                 staticLists.RemoveAt(index);
-                return;
             }
         }
         else
@@ -351,8 +400,8 @@ public class LevelGenerator : MonoBehaviour
             TakeStaticObjFromList();
         }
 
-        // The count is reached only after a retry returns, since placing or removing a group
-        // returns early.
+        // Counted after every pick, so the loop in GenerateStaticObstacles ends once no untaken
+        // group is left.
         int count = 0;
         foreach (var item in staticLists)
         {
@@ -521,7 +570,7 @@ public class LevelGenerator : MonoBehaviour
 
         Vector2 pos = new Vector2(0, PositionY);
 
-        return null;
+        return Instantiate(StaticObstacleLaneDecider(spawn), pos, Quaternion.identity).transform;
     }
 
     /// <summary>
@@ -559,7 +608,8 @@ public class LevelGenerator : MonoBehaviour
         float PositionY = lane.laneposition[spawn].transform.position.y;
 
         Vector2 pos = new Vector2(0, PositionY);
-        GameObject obs = StaticObstacles[UnityEngine.Random.Range(0, StaticObstacles.Length)];
+        GameObject obs = Instantiate(StaticObstacles[UnityEngine.Random.Range(0, StaticObstacles.Length)], pos, Quaternion.identity);
+        obs.tag = Tag;
         return obs.transform;
     }
 
@@ -568,8 +618,7 @@ public class LevelGenerator : MonoBehaviour
     private void GenerateHealthPickup()
     {
         float PositionX = ambulanceObjects.MinSpawnRange;
-        // The loop bound is MaxSpawnRange, a distance, not a count, and PositionX never advances.
-        for (int i = 0; i < ambulanceObjects.MaxSpawnRange; i++)
+        for (int i = 0; i < ambulanceCount; i++)
         {
             int spawn = UnityEngine.Random.Range(0, 4);
             float PositionY = lane.laneposition[spawn].transform.position.y;
@@ -578,6 +627,8 @@ public class LevelGenerator : MonoBehaviour
             {
                 GameObject obs = ambulance;
                 Vector2 pos = new Vector2(PositionX, PositionY);
+                Instantiate(obs, pos, Quaternion.identity, generatedObjectsParent.transform);
+                PositionX += ambulanceObjects.RandomGap();
             }
         }
     }
@@ -716,8 +767,7 @@ public class LevelGenerator : MonoBehaviour
         Returnable.p_NumberOfPowerpsGenerated = powerupsGenerated;
         Returnable.mo_FrontMovingObstacle = FrontMovingObsCount;
         Returnable.mo_BackMovingObstacle = BackMovingObsCount;
-        // Sums the front and back counts; both are reset to 0 by ResetInitials and are not
-        // incremented in this file.
+        // Sums the front and back counts, which ResetInitials sets back to 0.
         Returnable.mo_NumberOfMovingObstaclesGenerated = FrontMovingObsCount + BackMovingObsCount;
         Returnable.so_OneLaneSpawnCount = OneLaneSpawnCount;
         Returnable.so_TwoLaneSpawnCount = TwoLaneSpawnCount;
@@ -741,8 +791,6 @@ public class LevelGenerator : MonoBehaviour
         // The layout cursor and the completion flag reset even when there is no list, so the next
         // generation starts at MinSpawnRange.
         PositionX = StaticObs.MinSpawnRange;
-        // staticLists is never created in this file. While it is null, nothing is deleted, and
-        // adding groups to it throws.
         if (staticLists == null) return;
 
         if (staticLists.Count > 0)

@@ -13,7 +13,7 @@ public class N_CarSelection : MonoBehaviour
     void Start()
     {
         // Retrieve the selected car index from PlayerPrefs
-        selectedCar = PlayerPrefs.GetInt("SelectedCar", 0);
+        selectedCar = PlayerPrefs.GetInt("selectedCar", 0);
 
     }
 
