@@ -167,8 +167,8 @@ public class GameDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves the current profile to PlayerPrefs ("Loaded" = 1) so the next launch can restore the
-    /// session. It then refreshes level, cars and fuel.
+    /// Saves the keys that LoadUserCredentials reads ("Loaded" = 1) so the next launch can restore
+    /// the session. It then refreshes level, cars and fuel.
     /// </summary>
     private IEnumerator PlayerDataReq()
     {
@@ -184,11 +184,13 @@ public class GameDataManager : MonoBehaviour
 
         string userName = DataHolder.data.username;
         PlayerPrefs.SetInt("Loaded", 1);
-        PlayerPrefs.SetString("Username", userName);
+        PlayerPrefs.SetString("UserName", userName);
+        PlayerPrefs.SetString("UserId", DataHolder.data._id);
+        PlayerPrefs.SetString("WalletAddress", DataHolder.data.wallet_address);
         string token = DataHolder.access_token;
         AccessToken = token;
         PlayerPrefs.SetString("Token", token);
-        PlayerPrefs.SetString("user_progress_id", DataHolder.data.user_progress_id);
+        PlayerPrefs.SetString("UserProgressId", DataHolder.data.user_progress_id);
         New_LevelManager.Instance.ReqPlayerLevelData();
         PlayerPrefs.Save();
 
