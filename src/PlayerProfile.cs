@@ -112,6 +112,7 @@ public class PlayerProfile : MonoBehaviour
     public void Clicked_Profile()
     {
         Profile.SetActive(true);
+        isProfileActive = true;
         Inbox.SetActive(false);
 
         CheckProfileActive();
