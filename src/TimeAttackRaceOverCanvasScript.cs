@@ -53,6 +53,7 @@ public class TimeAttackRaceOverCanvasScript : MonoBehaviour
 
     public void SetPlayerTime(float time)
     {
+        statsPanel.GetComponent<LevelEndStatsTimeAttack>().playerFinishTime = time;
     }
 
     public void Win()
