@@ -62,10 +62,6 @@ public class PauseMenu : MonoBehaviour
         {
             Debug.Log("New_LevelManager.Instance Is Null At :" + this.gameObject.name);
         }
-        
-        // Swaps the serialized references for prefab assets loaded from Resources/UI.
-        topDashboard= LoadPanel("TopDashBoard 1");
-        pausePanelCanvas=LoadPanel("PauseCanvas");
     }
 
     private void OnEnable()
