@@ -11,20 +11,16 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
-        /// <summary>How many times Play was called, and the last clip given to PlayOneShot.</summary>
-        public int playCount { get; private set; }
-
-        public AudioClip lastOneShot { get; private set; }
-
         public void Play()
         {
             if (!isActiveAndEnabled) return;
             isPlaying = true;
-            playCount++;
         }
 
         public void Stop() => isPlaying = false;
 
-        public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
+        public void PlayOneShot(AudioClip oneShot)
+        {
+        }
     }
 }

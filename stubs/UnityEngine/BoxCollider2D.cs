@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = Vector2.one;
 
-        public Vector2 offset { get; set; }
-
-        public Bounds bounds => new Bounds((Vector3)((Vector2)transform.position + offset), (Vector3)size);
+        public Bounds bounds => new Bounds(transform.position, (Vector3)size);
     }
 }

@@ -27,8 +27,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
 
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
-
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
 
         public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();

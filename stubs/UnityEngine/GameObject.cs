@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public int layer { get; set; }
-
         public Transform transform { get; }
 
         public GameObject() : this("New Game Object") { }
@@ -62,10 +60,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.Where(c => c != null).OfType<T>().FirstOrDefault();
-
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => c != null && type.IsInstanceOfType(c));
-
-        public T[] GetComponents<T>() => components.Where(c => c != null).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>()
         {

@@ -1,13 +1,9 @@
-// Stand-in for the engine's key codes (only the keys the scripts read, and a few a host presses).
+// Stand-in for the engine's key codes (only the keys the scripts read).
 namespace UnityEngine
 {
     public enum KeyCode
     {
         None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        UpArrow = 273,
-        DownArrow = 274
+        Escape = 27
     }
 }

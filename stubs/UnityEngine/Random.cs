@@ -6,12 +6,8 @@ namespace UnityEngine
     {
         static System.Random source = new System.Random();
 
-        public static void InitState(int seed) => source = new System.Random(seed);
-
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : source.Next(minInclusive, maxExclusive);
 
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)source.NextDouble() * (maxInclusive - minInclusive);
-
-        public static float value => (float)source.NextDouble();
     }
 }

@@ -4,12 +4,8 @@ namespace UnityEngine
 {
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin { get; set; }
-
         public Vector2 anchorMax { get; set; } = Vector2.one;
 
         public Vector2 anchoredPosition { get; set; }
-
-        public Vector2 sizeDelta { get; set; }
     }
 }

@@ -1,16 +1,7 @@
-// Stand-in for the engine's texture: a blank placeholder of a size.
+// Stand-in for the engine's texture; the scripts only name the type.
 namespace UnityEngine
 {
     public class Texture2D : Object
     {
-        public int width { get; }
-
-        public int height { get; }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 }

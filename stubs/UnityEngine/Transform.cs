@@ -1,5 +1,5 @@
 // Stand-in for the engine's Transform: position in a parent/child tree (translation only; rotation
-// and scale are kept but not composed), children by index or name, and foreach over them.
+// is kept but not composed), children by index or name, and foreach over them.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,12 +14,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
 
         public Quaternion rotation { get; set; } = Quaternion.identity;
-
-        public Quaternion localRotation { get => rotation; set => rotation = value; }
-
-        public Vector3 localScale { get; set; } = Vector3.one;
-
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value.x, value.y, value.z); }
 
         public Vector3 right { get; set; } = Vector3.right;
 

@@ -6,6 +6,5 @@ namespace UnityEngine.AddressableAssets
     [Serializable]
     public class AssetReference
     {
-        public string AssetGUID;
     }
 }

@@ -15,10 +15,12 @@ namespace UnityEngine.UI
 
         public bool interactable { get; set; } = true;
 
-        public bool pressed { get; private set; }
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+        }
 
-        public virtual void OnPointerDown(PointerEventData eventData) => pressed = true;
-
-        public virtual void OnPointerUp(PointerEventData eventData) => pressed = false;
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+        }
     }
 }
