@@ -12,16 +12,13 @@ public abstract class PlayerSessionTest : BackEndTest
 {
     static readonly HttpClient http = new HttpClient();
 
+    /// <summary>The race's session (RaceScene.StartSession), with the profile loaded from the back end.</summary>
     protected GameDataManager StartSession()
     {
-        PlayerPrefs.SetString("Token", "tok-racer-1001");
-        GameDataManager data = Build<GameDataManager>("GameDataManager", ("Link", Link()));
-        data.gameObject.SetActive(true);
-        data.DataHolder.data._id = "u1001";
-        data.PlayerDataUpdate();
-        Build<New_LevelManager>("New_LevelManager").gameObject.SetActive(true);
+        RaceScene.StartSession(Link());
+        GameDataManager.instance.PlayerDataUpdate();
         Engine.Tick(0.02f);
-        return data;
+        return GameDataManager.instance;
     }
 
     protected JObject Post(string route, string token, params string[] form)

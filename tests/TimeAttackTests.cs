@@ -75,7 +75,6 @@ public class TimeAttackTests : PlayerSessionTest
     public void CrossingTheLineShowsTheFinishTimeAndRewardThenPostsTheTime()
     {
         StartSession();
-        new GameObject("AudioManager").AddComponent<AudioManager>();
         Picker().GetLevelData(0);
         Engine.Run(0.05f);
         Engine.RegisterScene("TimeAttack", BuildRace);
