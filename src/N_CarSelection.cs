@@ -14,6 +14,9 @@ public class N_CarSelection : MonoBehaviour
     {
         // Retrieve the selected car index from PlayerPrefs
         selectedCar = PlayerPrefs.GetInt("selectedCar", 0);
+        // The scene shows the first car; show the saved one in its place.
+        cars[0].SetActive(false);
+        cars[selectedCar].SetActive(true);
 
     }
 
