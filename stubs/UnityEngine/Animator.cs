@@ -1,5 +1,5 @@
 // Stand-in for the engine's animator: it keeps the state it was told to play, its bools and the
-// triggers set, by name or by hash.
+// triggers set, by name or by hash, and when the state was last started.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +9,12 @@ namespace UnityEngine
         static readonly Dictionary<int, string> names = new Dictionary<int, string>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
+        float startedAt;
+
         public string currentState { get; private set; }
+
+        /// <summary>Seconds of game time since the current state was (re)started.</summary>
+        public float stateTime => Time.time - startedAt;
 
         public readonly List<string> triggers = new List<string>();
 
@@ -21,9 +26,13 @@ namespace UnityEngine
             return hash;
         }
 
-        public void Play(string stateName) => currentState = stateName;
+        public void Play(string stateName)
+        {
+            currentState = stateName;
+            startedAt = Time.time;
+        }
 
-        public void Play(string stateName, int layer, float normalizedTime) => currentState = stateName;
+        public void Play(string stateName, int layer, float normalizedTime) => Play(stateName);
 
         public void SetBool(string name, bool value) => bools[name] = value;
 

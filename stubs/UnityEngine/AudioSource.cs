@@ -1,4 +1,6 @@
 // Stand-in for the engine's audio source: it keeps what it was told to play, and plays no sound.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -19,8 +21,12 @@ namespace UnityEngine
 
         public void Stop() => isPlaying = false;
 
+        /// <summary>The clips played as one-shots, in order.</summary>
+        public readonly List<AudioClip> oneShots = new List<AudioClip>();
+
         public void PlayOneShot(AudioClip oneShot)
         {
+            if (isActiveAndEnabled) oneShots.Add(oneShot);
         }
     }
 }
