@@ -13,6 +13,8 @@ public class LevelGeneratorTests : EngineTest
     static GameObject[] Named(string prefix) =>
         UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name.StartsWith(prefix)).ToArray();
 
+    static IEnumerable<GameObject> Clones() => Named("").Where(g => g.name.EndsWith("(Clone)"));
+
     [Fact]
     public void GenerateLevelPrefabLaysTrackObstaclesPickupsAndBotsAndTheDataRoundTrips()
     {
@@ -63,6 +65,8 @@ public class LevelGeneratorTests : EngineTest
         Assert.True(display.returnable.mo_BackMovingObstacle > 0);
         Assert.Equal(200f, display.returnable.NumberOfTrackSegment);
         Assert.All(spawners, s => Assert.Equal(("Blaze", rival), (s.AiName, s.AICar)));
+        Transform root = GameObject.Find("GeneratedLevelObject").transform;
+        Assert.All(Clones(), c => Assert.Same(root, c.transform.parent));
 
         string dataPath = Path.Combine(Path.GetTempPath(), "level-data-" + Guid.NewGuid());
         Directory.CreateDirectory(Path.Combine(dataPath, "Map Data"));
@@ -76,5 +80,53 @@ public class LevelGeneratorTests : EngineTest
         Assert.Equal(SceneName.Jungle, generator.SceneDatas.Single().sceneName);
         Assert.Equal("Blaze", generator.SceneDatas[0].Leveldata[0].returnables.Ai2.Profilename);
         Assert.Equal(2, generator.SceneDatas[0].Leveldata[0].returnables.hp_AmbulanceCount);
+
+        // Again with 80 units of road: the finish line at 106.8 now stops the static group at 110.
+        Engine.Set(generator, "raceDuration", 8);
+        generator.GenerateLevelPrefab();
+        Assert.Equal(106.8f, Named("Desert Road Last(").Single().transform.position.x, 3);
+        Assert.Equal(3, Named("PowerupSet(").Length);
+        Assert.Equal(new[] { 50f, 80f }, Named("Cone(").Select(c => c.transform.position.x).Distinct().OrderBy(x => x));
+        Assert.Equal(3f, display.returnable.p_NumberOfPowerpsGenerated);
+        new GameObject("Earlier").tag = "GeneratedLevel";
+        generator.DeleteGeneratedObjects();
+        Assert.Empty(Clones());
+        Assert.Null(GameObject.FindWithTag("GeneratedLevel"));
+    }
+
+    [Fact]
+    public void GenerateRoadAlternatesItsTwoRoadsAlongZAndClearRoadRemovesThem()
+    {
+        RoadGenerator road = Build<RoadGenerator>("Road", ("desertRoad1", Engine.Prefab("A")), ("desertRoad2", Engine.Prefab("B")), ("totalRoadSegments", 3));
+        road.gameObject.SetActive(true);
+        road.GenerateRoad();
+        road.GenerateRoad();
+        Assert.Equal(new[] { "A(Clone)", "B(Clone)", "A(Clone)" }, road.transform.Cast<Transform>().Select(t => t.name));
+        Assert.Equal(new[] { 0f, 10f, 20f }, road.transform.Cast<Transform>().Select(t => t.position.z));
+        road.ClearRoad();
+        Assert.Empty(Clones());
+    }
+
+    [Fact]
+    public void BridgeTrackLaysItsPiecesEdgeToEdgeFromZeroToTrackLength()
+    {
+        // The start and end pieces' origin is their left edge; the random pieces' is their centre.
+        GameObject Piece(string name, float width, float offset) => Engine.Prefab(name, p =>
+        {
+            GameObject sprite = Engine.Child(p, "Sprite");
+            sprite.transform.localPosition = new Vector3(offset, 0);
+            sprite.AddComponent<SpriteRenderer>().sprite = new Sprite(name, new Vector2(width, 1));
+        });
+        Build<BridgeTrackGenerator>("Bridge", ("trackLength", 30f), ("startingTrackPrefab", Piece("Start", 10, 5)),
+            ("straightTrackPrefab", Piece("Straight", 4, 0)), ("smallBridgePrefab", Piece("Small", 4, 0)),
+            ("bigBridgePrefab", Piece("Big", 4, 0)), ("endingTrackPrefab", Piece("End", 8, 4))).gameObject.SetActive(true);
+
+        Engine.Tick(0.02f);
+
+        Bounds[] pieces = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>().Select(r => r.bounds).OrderBy(b => b.min.x).ToArray();
+        Assert.Equal(5, pieces.Length);
+        Assert.Equal(0f, pieces[0].min.x);
+        Assert.All(pieces.Skip(1).Zip(pieces), p => Assert.Equal(p.Second.max.x, p.First.min.x));
+        Assert.Equal(30f, pieces[4].max.x);
     }
 }
