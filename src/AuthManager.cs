@@ -81,6 +81,8 @@ public class AuthManager : MonoBehaviour
             var jsonResponse = JSON.Parse(www.downloadHandler.text);
             string message = jsonResponse["message"].Value;
             loginStatusText.text = message;
+            GameDataManager.instance.DataHolder = JsonUtility.FromJson<PlayerData_Req>(www.downloadHandler.text);
+            GameDataManager.instance.UpdateProfile();
         }
         else
         {

@@ -1,13 +1,15 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
 
-public class AuthTests : BackEndTest
+public class AuthTests : HomeScene
 {
     readonly AuthManager auth;
 
     public AuthTests()
     {
+        Launch();
         auth = Build<AuthManager>("AuthManager",
             ("usernameField", Text<TMP_InputField>("Username")), ("emailField", Text<TMP_InputField>("Email")),
             ("passwordField", Text<TMP_InputField>("Password")), ("signUpStatusText", Text<TextMeshProUGUI>("SignUpStatus")),
@@ -44,16 +46,21 @@ public class AuthTests : BackEndTest
     }
 
     [Fact]
-    public void LogInShowsTheServersMessageAndRefusesAWrongPassword()
+    public void LogInSavesTheSessionAndShowsTheProfileAndRefusesAWrongPassword()
     {
-        Type("racer@example.com", "secret");
-        auth.LoginUser();
-        Engine.Tick(0.02f);
-        Assert.Equal("Login successful", auth.loginStatusText.text);
-
         Type("racer@example.com", "wrong");
         auth.LoginUser();
-        Engine.Tick(0.02f);
+        Engine.Run(0.1f);
         Assert.Equal("Login failed! Please try again", auth.loginStatusText.text);
+        Assert.False(PlayerPrefs.HasKey("Loaded") || PlayerPrefs.HasKey("Token"));
+
+        Type("racer@example.com", "secret");
+        auth.LoginUser();
+        Engine.Run(0.1f);
+        Assert.Equal("Login successful", auth.loginStatusText.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("Loaded"));
+        Assert.Equal(new[] { "tok-racer-1001", "Racer", "u1001", Wallet, "p1001" },
+            new[] { "Token", "UserName", "UserId", "WalletAddress", "UserProgressId" }.Select(k => PlayerPrefs.GetString(k)));
+        Assert.Equal(("Racer", "500", "40"), TopBar());
     }
 }
