@@ -50,11 +50,15 @@ public class PlayerCar : MonoBehaviour
 
     /// <summary>
     /// Called every frame once the countdown is over: speeds up toward topSpeed at the
-    /// acceleration rate and moves right.
+    /// acceleration rate and moves right. Once the player has finished (RankManager.finishLine is
+    /// false) it no longer speeds up, so the car stops when FinishLine sets its speed to 0.
     /// </summary>
     public void AutoCarMovement()
     {
-        CurrentCarSpeed = Mathf.MoveTowards(CurrentCarSpeed, carStats.topSpeed, carStats.accleration * Time.deltaTime);
+        if (RankManager.instance == null || RankManager.instance.finishLine)
+        {
+            CurrentCarSpeed = Mathf.MoveTowards(CurrentCarSpeed, carStats.topSpeed, carStats.accleration * Time.deltaTime);
+        }
         transform.Translate(Vector3.right * CurrentCarSpeed * Time.deltaTime);
     }
 

@@ -128,6 +128,9 @@ public class RaceTests : BackEndTest
         Assert.True(Engine.Get<GameObject>(results, "winPanel").activeSelf);
         Assert.Equal("Rank 1", Shown(results, "winRankText"));
         Assert.Equal(3, Engine.Get<GameObject[]>(results, "stars").Count(s => s.activeSelf));
+        Vector3 stopped = RaceScene.Player.transform.position;
+        Engine.Run(2f);
+        Assert.Equal((0f, stopped), (RaceScene.Player.CurrentCarSpeed, RaceScene.Player.transform.position));
     }
 
     [Fact]
