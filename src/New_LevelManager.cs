@@ -106,13 +106,26 @@ public class New_LevelManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Leaves a paused race running again, then lets the Home listener (PauseMenu) load the Home
+    /// scene, or loads it itself when nobody listens.
+    /// </summary>
     public void Event_Home()
     {
-        Home?.Invoke();
+        Time.timeScale = 1f;
+        if (Home != null)
+        {
+            Home();
+        }
+        else
+        {
+            SceneManager.LoadSceneAsync("Home");
+        }
     }
 
     public void Event_Restart()
     {
+        Time.timeScale = 1f;
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 

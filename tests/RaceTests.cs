@@ -185,12 +185,15 @@ public class RaceTests : BackEndTest
         Engine.Tick(1f / 60f);
         Assert.True(canvas == null);
         Assert.Equal(RaceScene.Name, SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
+        StartRace();
 
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(0.05f);
         Click("Home");
         Engine.Tick(1f / 60f);
         Assert.Equal("Home", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

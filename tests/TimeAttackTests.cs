@@ -101,7 +101,7 @@ public class TimeAttackTests : PlayerSessionTest
     }
 
     [Fact]
-    public void HomeAndRestartPlayTheWipeThenReachTheLevelManager()
+    public void RestartAndHomePlayTheWipeThenReloadTheRaceOrLoadTheHomeScene()
     {
         StartSession();
         TimeAttackRaceOverCanvasScript panel = null;
@@ -113,16 +113,8 @@ public class TimeAttackTests : PlayerSessionTest
             panel.wipeEffect.SetActive(false);
             panel.gameObject.SetActive(true);
         });
+        Engine.RegisterScene("Home", null);
         SceneManager.LoadScene("TimeAttack");
-        bool home = false;
-        New_LevelManager.Instance.Home += () => home = true;
-
-        panel.Home();
-        Assert.True(panel.wipeEffect.activeSelf);
-        Engine.Run(1.7f);
-        Assert.False(home);
-        Engine.Run(0.15f);
-        Assert.True(home);
 
         panel.Restart();
         Assert.True(panel.wipeEffect.activeSelf);
@@ -130,6 +122,13 @@ public class TimeAttackTests : PlayerSessionTest
         Assert.Equal(1, loads);
         Engine.Run(0.15f);
         Assert.Equal(2, loads);
+
+        panel.Home();
+        Assert.True(panel.wipeEffect.activeSelf);
+        Engine.Run(1.7f);
+        Assert.Equal("TimeAttack", SceneManager.GetActiveScene().name);
+        Engine.Run(0.15f);
+        Assert.Equal("Home", SceneManager.GetActiveScene().name);
     }
 
     Leaderboard BuildLeaderboard()
