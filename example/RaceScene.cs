@@ -14,6 +14,7 @@ public static class RaceScene
     public const string UserId = "u1001";
     public const string ProgressId = "p1001";
     public const string Token = "tok-racer-1001";
+    public const string Wallet = "0xA11CE0000000000000000000000000000000001";
     public static readonly float[] Lanes = { -3f, -1f, 1f, 3f };
     public static readonly string[] Rivals = { "Blaze", "Viper", "Nitro", "Dusty" };
     public static readonly float[] RivalSpeeds = { 26f, 22f, 18f, 14f };
@@ -43,22 +44,27 @@ public static class RaceScene
     }
 
     /// <summary>
-    /// The session the home screen leaves for a race: New_LevelManager, the seeded player's
-    /// GameDataManager and the AudioManager; asks the back end for the level's objectives.
+    /// The session the home screen leaves for a race: the keys a log-in saves, which the seeded
+    /// player's GameDataManager restores with the home screen's SpawnManager; New_LevelManager and
+    /// the AudioManager.
     /// </summary>
     public static void StartSession(LinkContainer link, int level = 1)
     {
         New_LevelManager levels = new GameObject("New_LevelManager").AddComponent<New_LevelManager>();
         levels.levelToLoad = level;
+        PlayerPrefs.SetInt("Loaded", 1);
         PlayerPrefs.SetString("Token", Token);
+        PlayerPrefs.SetString("UserName", "Racer");
+        PlayerPrefs.SetString("UserId", UserId);
+        PlayerPrefs.SetString("WalletAddress", Wallet);
+        PlayerPrefs.SetString("UserProgressId", ProgressId);
+        PlayerPrefs.Save();
+        new GameObject("SpawnManager").AddComponent<SpawnManager>();
         GameObject data = new GameObject("GameDataManager");
         data.SetActive(false);
-        GameDataManager manager = data.AddComponent<GameDataManager>();
-        manager.Link = link;
-        manager.DataHolder = new PlayerData_Req { status = 200, access_token = Token, data = new PlayerData { _id = UserId, username = "Racer", user_progress_id = ProgressId } };
+        data.AddComponent<GameDataManager>().Link = link;
         data.SetActive(true);
         new GameObject("AudioManager").AddComponent<AudioManager>();
-        levels.ReqPlayerLevelData();
     }
 
     /// <summary>
