@@ -28,10 +28,6 @@ public class CarManager : MonoBehaviour
     [SerializeField] private Image handlingUI;
     [SerializeField] private Image durabilityUI;
 
-    /// <summary>
-    /// index is never changed here, so the car object and stat bars always come from entry 0
-    /// whatever selectedOption holds.
-    /// </summary>
     private int index=0;//stores the index number
 
     [SerializeField] private bool isCarSelected;//CHECK IF CAR IS SELECTED BEFORE SHOWING THE CAR STATS
@@ -104,6 +100,7 @@ public class CarManager : MonoBehaviour
             // Hides the previous car so only one car object is shown at a time.
             currentObject.SetActive(false);
         }
+        index=selectedOption;
         currentObject=carObjects[index];
         currentObject.SetActive(true);
 

@@ -11,6 +11,7 @@ using Xunit;
 public class CarSelectionTests : EngineTest
 {
     static readonly string[] Names = { "Mustang", "Buggy", "Truck" };
+    static readonly float[][] Stats = { new[] { 75f, 40f, 60f, 90f }, new[] { 50f, 70f, 80f, 40f }, new[] { 95f, 20f, 85f, 60f } };
 
     /// <summary>Quitting writes PlayerPrefs, as the engine does; then the next launch starts afresh.</summary>
     static void Relaunch()
@@ -23,11 +24,12 @@ public class CarSelectionTests : EngineTest
     {
         CarDB db = ScriptableObject.CreateInstance<CarDB>();
         db.car = Names.Select(n => new CarSelection { carName = n, carIcon = new Sprite(n, Vector2.one) }).ToArray();
-        CarStats stats = Build<CarStats>("Car", ("topSpeed", 75f), ("accleration", 40f), ("handling", 60f), ("maxHealth", 90f));
+        List<CarStats> stats = Stats.Select((s, i) => Build<CarStats>(Names[i] + "Car",
+            ("topSpeed", s[0]), ("accleration", s[1]), ("handling", s[2]), ("maxHealth", s[3]))).ToList();
         var bars = new[] { "topSpeedUI", "accelerationUI", "handlingUI", "durabilityUI" }.Select(n => (n, (object)Text<Image>(n)));
         CarManager screen = Build<CarManager>("CarManager", bars.Concat(new (string, object)[]
         {
-            ("carStats", new List<CarStats> { stats }), ("carObjects", new List<GameObject> { stats.gameObject }), ("carDB", db),
+            ("carStats", stats), ("carObjects", stats.Select(c => c.gameObject).ToList()), ("carDB", db),
             ("carNameText", Text<TextMeshProUGUI>("CarName")), ("selectedCarSprite", Text<SpriteRenderer>("CarIcon")), ("isCarSelected", true),
         }).ToArray());
         screen.gameObject.SetActive(true);
@@ -35,27 +37,30 @@ public class CarSelectionTests : EngineTest
         return screen;
     }
 
-    static (string, string) Shown(CarManager screen) =>
-        (Engine.Get<TextMeshProUGUI>(screen, "carNameText").text, Engine.Get<SpriteRenderer>(screen, "selectedCarSprite").sprite.name);
+    /// <summary>The name, the icon, the car objects shown and the four stat bars' widths in percent.</summary>
+    static (string, string, string, string) Shown(CarManager screen) =>
+        (Engine.Get<TextMeshProUGUI>(screen, "carNameText").text, Engine.Get<SpriteRenderer>(screen, "selectedCarSprite").sprite.name,
+        string.Join(",", Engine.Get<List<GameObject>>(screen, "carObjects").Where(c => c.activeSelf).Select(c => c.name)),
+        string.Join(",", new[] { "topSpeedUI", "accelerationUI", "handlingUI", "durabilityUI" }
+            .Select(n => Mathf.RoundToInt(Engine.Get<Image>(screen, n).rectTransform.anchorMax.x * 100f))));
+
+    static (string, string, string, string) Page(int car) => (Names[car], Names[car], Names[car] + "Car", string.Join(",", Stats[car]));
 
     [Fact]
     public void CarManagerPagesTheCarsWithWrapShowsTheStatsAndStartsFromTheSavedCar()
     {
         CarManager screen = CarScreen();
-        Assert.Equal(("Mustang", "Mustang"), Shown(screen));
+        Assert.Equal(Page(0), Shown(screen));
         screen.PrevOption();
-        Assert.Equal(("Truck", "Truck"), Shown(screen));
+        Assert.Equal(Page(2), Shown(screen));
         screen.NextOption();
-        Assert.Equal(("Mustang", "Mustang"), Shown(screen));
+        Assert.Equal(Page(0), Shown(screen));
         screen.NextOption();
-        Assert.Equal(("Buggy", "Buggy"), Shown(screen));
+        Assert.Equal(Page(1), Shown(screen));
         Assert.Equal(1, PlayerPrefs.GetInt("selectedOption"));
-        float[] widths = new[] { "topSpeedUI", "accelerationUI", "handlingUI", "durabilityUI" }
-            .Select(n => Engine.Get<Image>(screen, n).rectTransform.anchorMax.x).ToArray();
-        Assert.Equal(new[] { 0.75f, 0.4f, 0.6f, 0.9f }, widths);
 
         Relaunch();
-        Assert.Equal(("Buggy", "Buggy"), Shown(CarScreen()));
+        Assert.Equal(Page(1), Shown(CarScreen()));
     }
 
     static GameObject[] Cars(bool prefabs) =>
