@@ -83,7 +83,7 @@ public class Leaderboard : MonoBehaviour
     private IEnumerator CO_OpenLeaderBoard()
     {
         // The request is disposed when the block ends, after the coroutine resumes from the send.
-        using (UnityWebRequest www = UnityWebRequest.Get(ProductionDataManager.BaseUrl + $"api/private/v0/get-leaderboard-time-attack-level/0"))
+        using (UnityWebRequest www = UnityWebRequest.Get(ProductionDataManager.BaseUrl + $"api/private/v0/get-leaderboard-time-attack-level/{GetTimeAttackLevelData.levelNumber}"))
 {
     www.SetRequestHeader("Authorization", "Bearer " + GameDataManager.instance.GetToken());
     yield return www.SendWebRequest();

@@ -31,15 +31,15 @@ public abstract class PlayerSessionTest : BackEndTest
         return JObject.Parse(http.Send(request).Content.ReadAsStringAsync().Result);
     }
 
-    /// <summary>Posts a time-attack time for level 0 as the player with that token.</summary>
-    protected void PostTime(string token, string userId, double time) =>
-        Post("private/v0/save-time-attack-level", token, "user_id", userId, "level_number", "0", "time", time.ToString(CultureInfo.InvariantCulture));
+    /// <summary>Posts a time-attack time for the level as the player with that token.</summary>
+    protected void PostTime(string token, string userId, double time, int level = 0) =>
+        Post("private/v0/save-time-attack-level", token, "user_id", userId, "level_number", level.ToString(), "time", time.ToString(CultureInfo.InvariantCulture));
 
-    /// <summary>Signs a new player up, logs in and posts a time.</summary>
-    protected void Rival(string name, double time)
+    /// <summary>Signs a new player up, logs in and posts a time for the level.</summary>
+    protected void Rival(string name, double time, int level = 0)
     {
         Post("public/v0/signUp", null, "email", name + "@example.com", "password", "pw");
         JObject login = Post("public/v0/login", null, "email", name + "@example.com", "password", "pw");
-        PostTime((string)login["access_token"], (string)login["data"]["_id"], time);
+        PostTime((string)login["access_token"], (string)login["data"]["_id"], time, level);
     }
 }

@@ -162,7 +162,7 @@ public class TimeAttackTests : PlayerSessionTest
     static Image Box(string name) => GameObject.Find(name + "Box").GetComponent<Image>();
 
     [Fact]
-    public void LeaderboardRanksByBestTimeAndShowsThePlayersRowOutsideTheTop10()
+    public void LeaderboardRanksTheChosenLevelByBestTimeAndShowsThePlayersRowOutsideTheTop10()
     {
         StartSession();
         Rival("rival1", 10);
@@ -179,12 +179,14 @@ public class TimeAttackTests : PlayerSessionTest
         Assert.Equal(("", false, false), (Shown("PlayerRank"), Box("PlayerRank").enabled, Box("Common").enabled));
         Assert.Equal(("Next", true), (Shown("NextText"), GameObject.Find("Next").GetComponent<Button>().interactable));
 
-        for (int i = 3; i <= 12; i++) Rival("rival" + i, 11 + i / 100.0);
+        for (int i = 3; i <= 12; i++) Rival("rival" + i, 11 + i / 100.0, 1);
+        PostTime("tok-racer-1001", "u1001", 12.34, 1);
         picker.GetLevelData(1);
         Engine.Run(0.05f);
         board.OpenLeaderboard();
         Engine.Run(0.05f);
-        Assert.Equal(new[] { "12", "Racer", "12.3 sec" }, new[] { Shown("PlayerRank"), Shown("PlayerName"), Shown("PlayerTime") });
+        Assert.Equal("rival3", Shown("Name0"));
+        Assert.Equal(new[] { "11", "Racer", "12.3 sec" }, new[] { Shown("PlayerRank"), Shown("PlayerName"), Shown("PlayerTime") });
         Assert.Equal((golden, true, true), (Box("PlayerRank").sprite, Box("PlayerRank").enabled, Box("Common").enabled));
         Assert.All(Enumerable.Range(0, 10), i => Assert.Equal(purple, Box("Rank" + i).sprite));
         Assert.Equal(("Event Expired", false, ""), (Shown("NextText"), GameObject.Find("Next").GetComponent<Button>().interactable, Shown("TimeLeft")));
