@@ -52,19 +52,28 @@ public static class RaceScene
     {
         New_LevelManager levels = new GameObject("New_LevelManager").AddComponent<New_LevelManager>();
         levels.levelToLoad = level;
-        PlayerPrefs.SetInt("Loaded", 1);
-        PlayerPrefs.SetString("Token", Token);
-        PlayerPrefs.SetString("UserName", "Racer");
-        PlayerPrefs.SetString("UserId", UserId);
-        PlayerPrefs.SetString("WalletAddress", Wallet);
-        PlayerPrefs.SetString("UserProgressId", ProgressId);
-        PlayerPrefs.Save();
+        SaveSession();
         new GameObject("SpawnManager").AddComponent<SpawnManager>();
         GameObject data = new GameObject("GameDataManager");
         data.SetActive(false);
         data.AddComponent<GameDataManager>().Link = link;
         data.SetActive(true);
         new GameObject("AudioManager").AddComponent<AudioManager>();
+    }
+
+    /// <summary>
+    /// Saves the seeded player's session to the PlayerPrefs file under the keys a log-in saves, as
+    /// a first launch leaves it.
+    /// </summary>
+    public static void SaveSession(string token = Token, string userId = UserId)
+    {
+        PlayerPrefs.SetInt("Loaded", 1);
+        PlayerPrefs.SetString("Token", token);
+        PlayerPrefs.SetString("UserName", "Racer");
+        PlayerPrefs.SetString("UserId", userId);
+        PlayerPrefs.SetString("WalletAddress", Wallet);
+        PlayerPrefs.SetString("UserProgressId", ProgressId);
+        PlayerPrefs.Save();
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public class AccountTests : HomeScene
         auth.WalletCanvasUpdate();
         Assert.False(wallet.activeSelf);
 
-        SaveSession();
+        RaceScene.SaveSession();
         Launch();
         login = Hidden("LoginCanvas");
         Build<AuthenticationManager>("Auth", ("LoginCanvas", login)).gameObject.SetActive(true);
@@ -37,7 +37,7 @@ public class AccountTests : HomeScene
     [Fact]
     public void ASavedSessionIsRestoredIntoProfileLevelCarsAndTopBar()
     {
-        SaveSession();
+        RaceScene.SaveSession();
         Launch();
         Engine.Run(0.1f);
         Assert.Equal("RC-1001", data.DataHolder.data.user_id);
@@ -54,14 +54,14 @@ public class AccountTests : HomeScene
     [Fact]
     public void ARestoreWithoutTokenRequestsNothingAndAnUnknownUserMustLogInAgain()
     {
-        SaveSession(token: "");
+        RaceScene.SaveSession(token: "");
         Launch();
         Engine.Run(0.1f);
         Assert.Contains("Error: Token or WalletAddress is null or empty", Engine.Log);
         Assert.Empty(level.CurrentLevelData.objective);
         Assert.Empty(data.nftCars.user_owned_cars);
 
-        SaveSession(userId: "u404");
+        RaceScene.SaveSession(userId: "u404");
         Launch();
         Engine.Run(0.1f);
         Assert.Equal("User Not Found...... Close To Relogin", Shown("ReloadCanvas"));
@@ -75,7 +75,7 @@ public class AccountTests : HomeScene
         data.DataHolder = new PlayerData_Req
         {
             access_token = "tok-racer-1001",
-            data = new PlayerData { _id = "u1001", username = "Racer", wallet_address = Wallet, user_progress_id = "p1001" },
+            data = new PlayerData { _id = "u1001", username = "Racer", wallet_address = RaceScene.Wallet, user_progress_id = "p1001" },
         };
         data.UpdateProfile();
         Engine.Run(0.1f);
@@ -96,7 +96,7 @@ public class AccountTests : HomeScene
     [Fact]
     public void TheGarageShowsTheGearScreenThenTheWelcomeCanvasAndTheOwnedCars()
     {
-        SaveSession();
+        RaceScene.SaveSession();
         Launch();
         Engine.Run(0.1f);
         PlayerPrefs.SetString("Token", "expired");
@@ -117,7 +117,7 @@ public class AccountTests : HomeScene
     [Fact]
     public void FuelIsDeductedAndRefilledOnTheServerAndTheProfileRefreshed()
     {
-        SaveSession();
+        RaceScene.SaveSession();
         Launch();
         Engine.Run(0.1f);
         data.DeductFuel();
@@ -134,7 +134,7 @@ public class AccountTests : HomeScene
     [Fact]
     public void TheChosenAvatarIsSavedAndItsIconShown()
     {
-        SaveSession();
+        RaceScene.SaveSession();
         Launch();
         Engine.Run(0.1f);
         data.SendPlayerImageData(data.avtars[1]);
@@ -164,7 +164,7 @@ public class AccountTests : HomeScene
     [Fact]
     public void TheProfileScreenShowsThePlayerSwitchesTabsRenamesAndLogsOut()
     {
-        SaveSession();
+        RaceScene.SaveSession();
         Launch();
         Engine.Run(0.1f);
         Sprite selected = new Sprite("Selected", Vector2.one), disabled = new Sprite("Disabled", Vector2.one);
@@ -202,7 +202,7 @@ public class AccountTests : HomeScene
     [Fact]
     public void TheRewardNoticeShowsTheFirstRecordAndItsRedDotUntilClaimed()
     {
-        SaveSession();
+        RaceScene.SaveSession();
         Launch();
         GameObject dot = Hidden("RedDot");
         RewardClaimCheck rewards = Build<RewardClaimCheck>("Rewards", ("notificationText", Text<TextMeshProUGUI>("Notice")), ("redDot", dot));
@@ -222,7 +222,7 @@ public class AccountTests : HomeScene
     [Fact]
     public void MessagesShowTheirTextAndTheReloadCanvasClearsTheSession()
     {
-        SaveSession();
+        RaceScene.SaveSession();
         Launch();
         messages.ShowMessage("Saved");
         Assert.Equal("Saved", Shown("MessageCanvas"));

@@ -59,7 +59,7 @@ public class AuthTests : HomeScene
         Engine.Run(0.1f);
         Assert.Equal("Login successful", auth.loginStatusText.text);
         Assert.Equal(1, PlayerPrefs.GetInt("Loaded"));
-        Assert.Equal(new[] { "tok-racer-1001", "Racer", "u1001", Wallet, "p1001" },
+        Assert.Equal(new[] { "tok-racer-1001", "Racer", "u1001", RaceScene.Wallet, "p1001" },
             new[] { "Token", "UserName", "UserId", "WalletAddress", "UserProgressId" }.Select(k => PlayerPrefs.GetString(k)));
         Assert.Equal(("Racer", "500", "40"), TopBar());
     }

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public abstract class HomeScene : BackEndTest
 {
-    protected const string Wallet = "0xA11CE0000000000000000000000000000000001";
     protected readonly Sprite[] icons = { new Sprite("Avatar0", Vector2.one), new Sprite("Avatar1", Vector2.one) };
     protected GameDataManager data;
     protected New_LevelManager level;
@@ -16,18 +15,6 @@ public abstract class HomeScene : BackEndTest
     protected New_CanvasManager canvases;
     protected TMP_Text userName, coins, gems;
     protected GameObject gear, welcome, garage;
-
-    /// <summary>Saves a session to the PlayerPrefs file, as a first launch leaves it.</summary>
-    protected static void SaveSession(string token = "tok-racer-1001", string userId = "u1001")
-    {
-        PlayerPrefs.SetInt("Loaded", 1);
-        PlayerPrefs.SetString("Token", token);
-        PlayerPrefs.SetString("WalletAddress", Wallet);
-        PlayerPrefs.SetString("UserName", "Racer");
-        PlayerPrefs.SetString("UserId", userId);
-        PlayerPrefs.SetString("UserProgressId", "p1001");
-        PlayerPrefs.Save();
-    }
 
     /// <summary>A new launch: the engine starts afresh and loads the home scene.</summary>
     protected void Launch()
