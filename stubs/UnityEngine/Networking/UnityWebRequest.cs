@@ -1,7 +1,8 @@
 // Stand-in for the engine's web request: a real HTTP request through HttpClient. The
 // ENGINE_HOST_MAP setting ("https://game-api.example=http://127.0.0.1:5080;...") maps the hosts
 // the code names onto this machine; a request to any other host that is not 127.0.0.1 or
-// localhost is refused without being sent.
+// localhost is refused without being sent. As in the engine, a request can only be made on the
+// thread that runs the frames.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +35,7 @@ namespace UnityEngine.Networking
 
         UnityWebRequest(string url, string method, WWWForm form)
         {
+            if (System.Threading.Thread.CurrentThread != Engine.mainThread) throw new InvalidOperationException("Create can only be called from the main thread.");
             this.url = url;
             this.method = method;
             this.form = form;
