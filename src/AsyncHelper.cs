@@ -16,9 +16,9 @@ public class AsyncHelper
     {
         Debug.Log("111111111111111111111111111111111111111111111111111111");
 
-        // Task.Run hands back the inner task, and awaiting it once yields that task, so Item1 and
-        // Item2 here are taken from the finished tuple.
-        var Task = await System.Threading.Tasks.Task.Run(()=>{return PostTask<T>(url,exitClass,form); });
+        // PostTask makes the request on the calling (main) thread; awaiting it yields the finished
+        // tuple, so Item1 and Item2 here are taken from it.
+        var Task = await PostTask<T>(url,exitClass,form);
        
        Debug.Log("222222222222222222222222222222222222222222222222222222");
         // Reorders the tuple to (parsed object, status code) and drops the raw response text.
@@ -26,11 +26,10 @@ public class AsyncHelper
     }
 
 
-    public (T,int) GetReq<T>(string url,T exitClass)
+    public async Task<(T,int)> GetReq<T>(string url,T exitClass)
     {
-        // Reading Result blocks the calling thread until the request completes.
-        var Task = System.Threading.Tasks.Task.Run(()=>{return GetTask<T>(url,exitClass); });
-        return (Task.Result.Item2,Task.Result.Item1);
+        var Task = await GetTask<T>(url,exitClass);
+        return (Task.Item2,Task.Item1);
     }
 
 
@@ -39,7 +38,7 @@ public class AsyncHelper
    
      private async Task<(int,T,string)> GetTask<T>(string url,T exitClass)
     {
-        UnityWebRequest webRequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webRequest = UnityWebRequest.Get(url);
             UnityWebRequestAsyncOperation Operation = webRequest.SendWebRequest();
             // Polls the operation by yielding instead of blocking, so the caller is not held up
             // while the request is in flight.
@@ -72,7 +71,7 @@ public class AsyncHelper
      private async Task<(int,T,string)> PostTask<T>(string url,T exitClass,WWWForm form)
     {
         Debug.Log("33333333333333333333333333333333333333333333333333333");
-        UnityWebRequest webRequest = UnityWebRequest.Post(url,form);
+        using UnityWebRequest webRequest = UnityWebRequest.Post(url,form);
             UnityWebRequestAsyncOperation Operation = webRequest.SendWebRequest();
 
             Debug.Log("444444444444444444444444444444444444444444444444444444");

@@ -254,13 +254,17 @@ public class AccountTests : HomeScene
         WWWForm form = new WWWForm();
         form.AddField("email", "racer@example.com");
         form.AddField("password", "secret");
-        var (login, code) = await helper.PostReq(Link().Link_Login(), new PlayerData_Req(), form);
-        Assert.Equal((200, "tok-racer-1001"), (code, login.access_token));
-        var (gemPacks, gemsCode) = helper.GetReq(Link().MainServer + "api/public/v0/get-all-gems", new GemsData());
-        Assert.Equal((200, 3), (gemsCode, gemPacks.gems.Length));
-
         var passed = new PlayerData_Req();
-        Assert.Equal((passed, 400), helper.GetReq(Link().Link_PlayerProfile() + "u1001", passed));
-        Assert.Equal((passed, 400), await helper.PostReq(Link().Link_Login(), passed, new WWWForm()));
+        // Each request is made on the frames' thread, as a script calls the helper.
+        var post = helper.PostReq(Link().Link_Login(), new PlayerData_Req(), form);
+        var get = helper.GetReq(Link().MainServer + "api/public/v0/get-all-gems", new GemsData());
+        var failedGet = helper.GetReq(Link().Link_PlayerProfile() + "u1001", passed);
+        var failedPost = helper.PostReq(Link().Link_Login(), passed, new WWWForm());
+        var (login, code) = await post;
+        Assert.Equal((200, "tok-racer-1001"), (code, login.access_token));
+        var (gemPacks, gemsCode) = await get;
+        Assert.Equal((200, 3), (gemsCode, gemPacks.gems.Length));
+        Assert.Equal((passed, 400), await failedGet);
+        Assert.Equal((passed, 400), await failedPost);
     }
 }
