@@ -163,12 +163,11 @@ public class GameDataManager : MonoBehaviour
     public void UpdateProfile()
     {
         StartCoroutine(PlayerDataReq());
-        UpdateOwnedCarsStatus();
     }
 
     /// <summary>
     /// Saves the keys that LoadUserCredentials reads ("Loaded" = 1) so the next launch can restore
-    /// the session. It then refreshes level, cars and fuel.
+    /// the session. It then refreshes level, cars (and, once they are in, HasOwnedCars) and fuel.
     /// </summary>
     private IEnumerator PlayerDataReq()
     {
@@ -194,14 +193,17 @@ public class GameDataManager : MonoBehaviour
         New_LevelManager.Instance.ReqPlayerLevelData();
         PlayerPrefs.Save();
 
-        // Waits for the NFT car request only when a wallet address exists. CarAsNft below is
-        // started in either case.
+        // One NFT car request: RequestNftCarData when a wallet address exists, else CarAsNft.
         if (!DataHolder.data.wallet_address.IsNullOrEmpty())
         {
             yield return RequestNftCarData();
         }
+        else
+        {
+            yield return CarAsNft();
+        }
 
-        StartCoroutine(CarAsNft());
+        UpdateOwnedCarsStatus();
         yield return RequestFuelData();
     }
 

@@ -79,7 +79,7 @@ public class AccountTests : HomeScene
         };
         data.UpdateProfile();
         Engine.Run(0.1f);
-        data.UpdateOwnedCarsStatus();
+        Assert.Single(Engine.Log, "Log: Req For NFT");
         Assert.Equal(1, PlayerPrefs.GetInt("HasOwnedCars"));
 
         Launch();
