@@ -190,6 +190,7 @@ public class PlayerProfile : MonoBehaviour
         PlayerPrefs.DeleteKey("WalletAddress");
         PlayerPrefs.Save();
         gameObject.SetActive(false);
+        Destroy(gameObject);
         SceneManager.LoadScene(0);
     }
 }

@@ -192,9 +192,11 @@ public class AccountTests : HomeScene
         Assert.Equal("Speedy", server.FindUser("u1001").Username);
         Assert.Equal(("Speedy", "Speedy"), (name.text, userName.text));
 
-        Engine.RegisterScene("Login", () => { });
+        Engine.RegisterScene("Login", () => Build<PlayerProfile>("NextProfile", ("Profile", new GameObject()), ("Inbox", new GameObject()),
+            ("profileButton", Text<Image>("Tab").gameObject.AddComponent<Button>())).gameObject.SetActive(true));
         screen.Logout();
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal("NextProfile", PlayerProfile.instance.name);
         Engine.Reset();
         Assert.DoesNotContain(new[] { "Token", "UserName", "UserId", "UserProgressId", "WalletAddress" }, PlayerPrefs.HasKey);
     }
