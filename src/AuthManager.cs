@@ -43,7 +43,7 @@ public class AuthManager : MonoBehaviour
         form.AddField("registerWith", registerWith);
         form.AddField("game", game);
 
-        UnityWebRequest www = UnityWebRequest.Post(url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(url, form);
         yield return www.SendWebRequest();
 
         if (www.result == UnityWebRequest.Result.Success)
@@ -71,7 +71,7 @@ public class AuthManager : MonoBehaviour
         form.AddField("loginWith", loginWith);
         form.AddField("game", game);
 
-        UnityWebRequest www = UnityWebRequest.Post(url, form);
+        using UnityWebRequest www = UnityWebRequest.Post(url, form);
         yield return www.SendWebRequest();
 
         if (www.result == UnityWebRequest.Result.Success)

@@ -161,7 +161,7 @@ public class PlayerProfile : MonoBehaviour
         WWWForm dataJSON = new WWWForm();
         dataJSON.AddField("username", Txt_ProfileName.text);
         Debug.Log("............................................................Corutine Started");
-        UnityWebRequest webRequest = UnityWebRequest.Post(gameDataManager.Link.Link_SaveProfileImage() + gameDataManager.DataHolder.data._id, dataJSON);
+        using UnityWebRequest webRequest = UnityWebRequest.Post(gameDataManager.Link.Link_SaveProfileImage() + gameDataManager.DataHolder.data._id, dataJSON);
         webRequest.SetRequestHeader("Authorization", "Bearer " + gameDataManager.DataHolder.access_token);
 
         yield return webRequest.SendWebRequest();
