@@ -29,5 +29,8 @@ namespace Unity.Netcode
             LocalClientId = ServerClientId;
             return true;
         }
+
+        /// <summary>Disconnects a client; the server hears of it through OnClientDisconnectCallback.</summary>
+        public void DisconnectClient(ulong clientId) => OnClientDisconnectCallback?.Invoke(clientId);
     }
 }
