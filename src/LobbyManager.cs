@@ -27,6 +27,14 @@ public class LobbyManager : NetworkBehaviour
             NetworkManager.Singleton.OnClientDisconnectCallback += (clientId) =>
             {
                 Debug.Log($"NetworkManager: Client {clientId} disconnected.");
+                Lobby lobby = lobbies.Find(l => l.ClientIds.Contains(clientId));
+                if (lobby != null)
+                {
+                    int slot = lobby.ClientIds.IndexOf(clientId);
+                    lobby.Players.RemoveAt(slot);
+                    lobby.ClientIds.RemoveAt(slot);
+                    UpdateLobbyUI(lobby);
+                }
             };
 
         }
@@ -69,7 +77,7 @@ public class LobbyManager : NetworkBehaviour
         if (existing != null)
         {
             Debug.LogWarning($"LobbyManager: Client {clientId} is already in {existing.LobbyID}!");
-            LobbyUIManager.Instance?.UpdateLobbyDisplay(existing.Players);
+            UpdateLobbyUI(existing);
             return;
         }
 
@@ -96,16 +104,28 @@ public class LobbyManager : NetworkBehaviour
         }
 
 
-        LobbyUIManager.Instance?.UpdateLobbyDisplay(lobby.Players);
+        UpdateLobbyUI(lobby);
     }
+
+    /// <summary>
+    /// Shows the lobby on the server and on each of its clients.
+    /// </summary>
     private void UpdateLobbyUI(Lobby lobby)
     {
         Debug.Log($"Server: Updating lobby UI for {lobby.LobbyID}");
-        LobbyUIManager.Instance.UpdateLobbyDisplay(lobby.Players);
+        LobbyUIManager.Instance?.UpdateLobbyDisplay(lobby.Players);
+        UpdateLobbyClientRpc(string.Join("\n", lobby.Players),
+            new ClientRpcParams { Send = new ClientRpcSendParams { TargetClientIds = lobby.ClientIds.ToArray() } });
 
         foreach (string player in lobby.Players)
         {
             Debug.Log($"Lobby {lobby.LobbyID} - Player: {player}");
         }
+    }
+
+    [ClientRpc]
+    private void UpdateLobbyClientRpc(string players, ClientRpcParams clientRpcParams = default)
+    {
+        LobbyUIManager.Instance?.UpdateLobbyDisplay(new List<string>(players.Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries)));
     }
 }

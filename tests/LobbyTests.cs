@@ -44,6 +44,10 @@ public class LobbyTests : EngineTest
         Client(4);
         Assert.Contains("Log: LobbyManager: Player P4 joined Lobby_2", Engine.Log);
         Assert.Equal(new[] { "P4", "Waiting...", "Waiting...", "Waiting..." }, Shown());
+        NetworkManager.Singleton.DisconnectClient(2);
+        Assert.Equal(new[] { "Racer", "P1", "P3", "Waiting..." }, Shown());
+        Client(5);
+        Assert.Contains("Log: LobbyManager: Player P5 joined Lobby_1", Engine.Log);
     }
 
     [Fact]
