@@ -137,8 +137,8 @@ public class Leaderboard : MonoBehaviour
         nextButton.interactable = true; 
     }
 
-// At most 10 rows are filled, and the rank, username and time arrays must each hold at least that
-// many entries for the loop to stay in range.
+// At most 10 rows are filled, and the rank, username and time arrays must each hold 10 entries
+// for the loops to stay in range.
 int displayLimit = Mathf.Min(10, leaderboard.data.Length);
     bool userInTop10 = false;
 
@@ -168,9 +168,8 @@ int displayLimit = Mathf.Min(10, leaderboard.data.Length);
         }
     }
 
-    // Clears unused rows only up to index 4, so with fewer than five entries rows 5 to 9 keep
-    // whatever they showed before.
-    for (int i = displayLimit; i < 5; i++)
+    // Clears the unused rows, so a shorter list leaves no earlier entries behind.
+    for (int i = displayLimit; i < 10; i++)
     {
         if (rankTexts[i] != null && usernameTexts[i] != null && timeTexts[i] != null)
         {
@@ -355,9 +354,12 @@ int displayLimit = Mathf.Min(10, leaderboard.data.Length);
             }
         }
 
-        // Clears the tracked reward so the next single reward does not try to close an uncommon
-        // one.
-        currentActiveReward = null; 
+        // Clears the tracked reward when it is an uncommon one, so the next single reward does not
+        // try to close it; a single reward stays tracked.
+        if (Array.IndexOf(uncommonRewards, currentActiveReward) >= 0)
+        {
+            currentActiveReward = null;
+        }
     }
     public void OnUncommonRewardButtonClick(int index)
     {

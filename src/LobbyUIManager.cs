@@ -47,7 +47,7 @@ public class LobbyUIManager : MonoBehaviour
             if (i < players.Count)
             {
                 playerNameText.text = players[i];
-                readyStatusText.text = (players[i] == $"Player_{localClientId}") ? "You" : "Not Ready";
+                readyStatusText.text = (players[i] == GameDataManager.instance.DataHolder.data.username) ? "You" : "Not Ready";
             }
             else
             {

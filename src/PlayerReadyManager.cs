@@ -15,7 +15,7 @@ public class PlayerReadyManager :NetworkBehaviour
     {
         if (readyButton == null)
         {
-            readyButton = GameObject.Find("Ready").GetComponent<Button>();
+            readyButton = GameObject.Find("Ready")?.GetComponent<Button>();
             Debug.Log(readyButton != null ? "Ready button found." : "Ready button not found.");
         }
 
@@ -33,6 +33,15 @@ public class PlayerReadyManager :NetworkBehaviour
         if (isReady != null)
         {
             isReady.OnValueChanged += UpdateReadyStatus;
+        }
+    }
+
+    void OnDisable()
+    {
+        isReady.OnValueChanged -= UpdateReadyStatus;
+        if (readyButton != null)
+        {
+            readyButton.onClick.RemoveListener(SetReady);
         }
     }
 
