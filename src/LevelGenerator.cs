@@ -268,8 +268,8 @@ public class LevelGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// Looks up the Lane once and caches it, because the moving-obstacle and health generators
-    /// index lane.laneposition directly.
+    /// Looks up the Lane once and caches it, because the moving-obstacle generators index
+    /// lane.laneposition directly; GenerateHealthPickup looks it up the same way.
     /// </summary>
     private void GenerateObstacles()
     {
@@ -617,6 +617,10 @@ public class LevelGenerator : MonoBehaviour
 
     private void GenerateHealthPickup()
     {
+        if (lane == null)
+        {
+            lane = FindObjectOfType<Lane>();
+        }
         float PositionX = ambulanceObjects.MinSpawnRange;
         for (int i = 0; i < ambulanceCount; i++)
         {

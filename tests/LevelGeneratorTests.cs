@@ -43,9 +43,12 @@ public class LevelGeneratorTests : EngineTest
         generator.gameObject.AddComponent<LevelGeneratorDisplay>();
         generator.PowerupObj = Range(30, 100, 3, 30);
         generator.StaticObs = Range(20, 200, 0, 30);
-        generator.b_Track = generator.b_PowerUps = generator.b_Obstacle = generator.b_StaticObstacle = true;
-        generator.b_MovingObstacle = generator.b_SaveBotProfile = generator.b_HealthPicups = true;
+        generator.b_HealthPicups = true;
         generator.gameObject.SetActive(true);
+        generator.GenerateLevelPrefab();
+        Assert.Equal(2, Named("Ambulance(").Length);
+        generator.b_Track = generator.b_PowerUps = generator.b_Obstacle = generator.b_StaticObstacle = true;
+        generator.b_MovingObstacle = generator.b_SaveBotProfile = true;
 
         generator.GenerateLevelPrefab();
 
