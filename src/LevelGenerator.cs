@@ -288,9 +288,8 @@ public class LevelGenerator : MonoBehaviour
     private void GenerateFrontMovingObs()
     {
         float PositionX = c_FrontMovingObs.MinSpawnRange;
-        // RandomSpawnCount is called again on every loop test, so the iteration count can change
-        // while the loop runs.
-        for (int i = 0; i < c_FrontMovingObs.RandomSpawnCount(); i++)
+        int spawnCount = c_FrontMovingObs.RandomSpawnCount();
+        for (int i = 0; i < spawnCount; i++)
         {
 
             if (PositionX <= c_FrontMovingObs.MaxSpawnRange)
@@ -315,9 +314,8 @@ public class LevelGenerator : MonoBehaviour
     private void GenerateBackMovingObs()
     {
         float PositionX = c_BackMovingObs.MinSpawnRange;
-
-        // RandomSpawnCount is re-evaluated each pass here too.
-        for (int i0 = 0; i0 < c_BackMovingObs.RandomSpawnCount(); i0++)
+        int spawnCount = c_BackMovingObs.RandomSpawnCount();
+        for (int i0 = 0; i0 < spawnCount; i0++)
         {
             int spawn = UnityEngine.Random.Range(0, 4);
             float PositionY = lane.laneposition[spawn].transform.position.y;
