@@ -710,16 +710,15 @@ public class LevelGenerator : MonoBehaviour
         aiSpawners = FindObjectsOfType<AISpawner>();
 
         if (!b_SaveBotProfile) { return; }
-        // Indices 0 to 2 are assumed to exist; fewer than three AISpawner objects in the scene
-        // throws IndexOutOfRange. FindObjectsOfType order is not guaranteed, so which bot gets
-        // which spawner can vary.
+        // Bots go to as many of the first three spawners as the scene has. FindObjectsOfType order
+        // is not guaranteed, so which bot gets which spawner can vary.
         if (aiSpawners != null)
         {
-            if (aiSpawners[0] != null)
+            if (aiSpawners.Length > 0)
                 AssignAi(aiSpawners[0], Bot1);
-            if (aiSpawners[1] != null)
+            if (aiSpawners.Length > 1)
                 AssignAi(aiSpawners[1], Bot2);
-            if (aiSpawners[2] != null)
+            if (aiSpawners.Length > 2)
                 AssignAi(aiSpawners[2], Bot3);
         }
     }
