@@ -51,22 +51,21 @@ public class PauseMenu : MonoBehaviour
         {
             replayBtn.onClick.AddListener(ReplayGame);
         }
+    }
 
+    private void OnEnable()
+    {
+       UpdateUi();
+
+        // Added on every enable, as OnDisable removes it.
         if (New_LevelManager.Instance != null)
         {
-            // Subscribed in Start but removed in OnDisable, so after a disable and re-enable the
-            // handler is not attached again.
             New_LevelManager.Instance.Home += Home;
         }
         else
         {
             Debug.Log("New_LevelManager.Instance Is Null At :" + this.gameObject.name);
         }
-    }
-
-    private void OnEnable()
-    {
-       UpdateUi();
     }
 
     /// <summary>

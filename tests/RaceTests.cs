@@ -181,6 +181,7 @@ public class RaceTests : BackEndTest
 
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(0.05f);
+        Assert.NotNull(Engine.Get<System.Action>(New_LevelManager.Instance, "Home"));
         Click("Replay");
         Engine.Tick(1f / 60f);
         Assert.True(canvas == null);
