@@ -19,12 +19,13 @@ public class BridgeTrackGenerator : MonoBehaviour
     {
         Vector2 currentPosition = new Vector2(0, yPosition);
         
-        Instantiate(startingTrackPrefab, currentPosition, Quaternion.identity);
-        // Widths come from each prefab's first child SpriteRenderer bounds, so every prefab needs
-        // one.
-        currentPosition.x += startingTrackPrefab.GetComponentInChildren<SpriteRenderer>().bounds.size.x;
+        GameObject startingTrack = Instantiate(startingTrackPrefab, currentPosition, Quaternion.identity);
+        // Widths come from each placed piece's first child SpriteRenderer bounds (a prefab asset's
+        // are empty), so every prefab needs one.
+        currentPosition.x += startingTrack.GetComponentInChildren<SpriteRenderer>().bounds.size.x;
 
-        float endingTrackWidth = endingTrackPrefab.GetComponentInChildren<SpriteRenderer>().bounds.size.x;
+        GameObject endingTrack = Instantiate(endingTrackPrefab, currentPosition, Quaternion.identity);
+        float endingTrackWidth = endingTrack.GetComponentInChildren<SpriteRenderer>().bounds.size.x;
         // Reserves room for the ending piece, e.g. 100 - 10 - 8 = 82 units left for random pieces.
         float remainingLength = trackLength - currentPosition.x - endingTrackWidth;
 
@@ -49,23 +50,24 @@ public class BridgeTrackGenerator : MonoBehaviour
                 trackPrefab = bigBridgePrefab;
             }
 
-            segmentWidth = trackPrefab.GetComponentInChildren<SpriteRenderer>().bounds.size.x;
+            GameObject track = Instantiate(trackPrefab, currentPosition, Quaternion.identity);
+            segmentWidth = track.GetComponentInChildren<SpriteRenderer>().bounds.size.x;
             // Clamps the last piece so the ending piece lands at the planned spot, though the
             // sprite itself is not trimmed.
             segmentWidth = Mathf.Min(segmentWidth, remainingLength);
             float halfSegmentWidth = segmentWidth / 2;
             
-            // Instantiate positions a piece by its pivot, so it is placed at the centre of its
-            // width, assuming the pivot is centred.
+            // A piece is positioned by its pivot, so it is placed at the centre of its width,
+            // assuming the pivot is centred.
             currentPosition.x += halfSegmentWidth;
 
             currentPosition.y = yPosition; 
 
-            Instantiate(trackPrefab, currentPosition, Quaternion.identity);
+            track.transform.position = currentPosition;
             currentPosition.x += halfSegmentWidth;
             remainingLength -= segmentWidth;
         }
 
-        Instantiate(endingTrackPrefab, currentPosition, Quaternion.identity);
+        endingTrack.transform.position = currentPosition;
     }
 }
