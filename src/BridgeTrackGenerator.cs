@@ -23,6 +23,8 @@ public class BridgeTrackGenerator : MonoBehaviour
         // Widths come from each placed piece's first child SpriteRenderer bounds (a prefab asset's
         // are empty), so every prefab needs one.
         currentPosition.x += startingTrack.GetComponentInChildren<SpriteRenderer>().bounds.size.x;
+        // Every piece's pivot is centred, so the starting piece sits at half its width.
+        startingTrack.transform.position = new Vector2(currentPosition.x / 2, yPosition);
 
         GameObject endingTrack = Instantiate(endingTrackPrefab, currentPosition, Quaternion.identity);
         float endingTrackWidth = endingTrack.GetComponentInChildren<SpriteRenderer>().bounds.size.x;
@@ -57,8 +59,8 @@ public class BridgeTrackGenerator : MonoBehaviour
             segmentWidth = Mathf.Min(segmentWidth, remainingLength);
             float halfSegmentWidth = segmentWidth / 2;
             
-            // A piece is positioned by its pivot, so it is placed at the centre of its width,
-            // assuming the pivot is centred.
+            // A piece is positioned by its pivot, which is centred, so it is placed at the centre
+            // of its width.
             currentPosition.x += halfSegmentWidth;
 
             currentPosition.y = yPosition; 
@@ -68,6 +70,6 @@ public class BridgeTrackGenerator : MonoBehaviour
             remainingLength -= segmentWidth;
         }
 
-        endingTrack.transform.position = currentPosition;
+        endingTrack.transform.position = new Vector2(currentPosition.x + endingTrackWidth / 2, yPosition);
     }
 }

@@ -113,16 +113,12 @@ public class LevelGeneratorTests : EngineTest
     [Fact]
     public void BridgeTrackLaysItsPiecesEdgeToEdgeFromZeroToTrackLength()
     {
-        // The start and end pieces' origin is their left edge; the random pieces' is their centre.
-        GameObject Piece(string name, float width, float offset) => Engine.Prefab(name, p =>
-        {
-            GameObject sprite = Engine.Child(p, "Sprite");
-            sprite.transform.localPosition = new Vector3(offset, 0);
-            sprite.AddComponent<SpriteRenderer>().sprite = new Sprite(name, new Vector2(width, 1));
-        });
-        Build<BridgeTrackGenerator>("Bridge", ("trackLength", 30f), ("startingTrackPrefab", Piece("Start", 10, 5)),
-            ("straightTrackPrefab", Piece("Straight", 4, 0)), ("smallBridgePrefab", Piece("Small", 4, 0)),
-            ("bigBridgePrefab", Piece("Big", 4, 0)), ("endingTrackPrefab", Piece("End", 8, 4))).gameObject.SetActive(true);
+        // Every piece's origin is its centre, a sprite's usual pivot.
+        GameObject Piece(string name, float width) => Engine.Prefab(name, p =>
+            Engine.Child(p, "Sprite").AddComponent<SpriteRenderer>().sprite = new Sprite(name, new Vector2(width, 1)));
+        Build<BridgeTrackGenerator>("Bridge", ("trackLength", 30f), ("startingTrackPrefab", Piece("Start", 10)),
+            ("straightTrackPrefab", Piece("Straight", 4)), ("smallBridgePrefab", Piece("Small", 4)),
+            ("bigBridgePrefab", Piece("Big", 4)), ("endingTrackPrefab", Piece("End", 8))).gameObject.SetActive(true);
 
         Engine.Tick(0.02f);
 
