@@ -101,7 +101,8 @@ public class Countdown : MonoBehaviour
                 // singletime makes the countdown coroutine start only once per scene.
                 StartCoroutine(CountdownCoroutine());
                 singletime = false;
-                TopDashboard.SetActive(true);
+                if (TopDashboard != null)
+                    TopDashboard.SetActive(true);
             }
         }
         if (Hud == null)
