@@ -188,7 +188,7 @@ public class Countdown : MonoBehaviour
                 return;
                 // Unfinished cars carry the running race time, so a finished car keeps the time it
                 // had when it crossed.
-                foreach (Ranking ranking in RankManager.instance.ranking)
+                foreach (Ranking ranking in RankManager.instance.ranking.ToArray())
             {
                 if (ranking.PassedFinishline == false)
                 {
@@ -197,8 +197,8 @@ public class Countdown : MonoBehaviour
 
                 if (ranking.isplayer && ranking.PassedFinishline)
                 {
-                    // Sorts the ranking array in place while the loop runs over it, so entries can
-                    // move mid-loop.
+                    // Sorts the ranking array in place; the loop runs over a copy, so no entry is
+                    // skipped or met twice.
                     System.Array.Sort(RankManager.instance.ranking, (r1, r2) => r1.rank.CompareTo(r2.rank));
 
                 }
