@@ -30,6 +30,9 @@ public class CarHealth : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D col)
     {
+        // A hidden sprite means the pickup is taken; it heals once.
+        if (!gameObject.GetComponent<SpriteRenderer>().enabled)
+            return;
         // The player branch needs playerCar set, so a touch in the first 0.1 seconds heals
         // nothing.
         if (col.gameObject.CompareTag("Player")&&playerCar!=null)
