@@ -38,6 +38,10 @@ public class ProgressBar : MonoBehaviour
         // Nothing updates until the delayed lookup sets Car.
         if (Car != null)
         {
+            if (progressbar.fillAmount < 1f)
+            {
+                progressbar.fillAmount = Car.transform.position.x / maxDistance;
+            }
 
             for(int i=0;i<AiCar.Length;i++)
             {
@@ -45,7 +49,6 @@ public class ProgressBar : MonoBehaviour
                 // values stop updating; the loop below still sets them.
                 if (progressbar.fillAmount < 1f)
             {
-                progressbar.fillAmount = Car.transform.position.x / maxDistance;
                 Aiprogressbar[i].value = AiCar[i].transform.position.x / maxDistance;
             }   
         }
