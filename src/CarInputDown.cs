@@ -18,15 +18,17 @@ public class CarInputDown : Button
         base.OnPointerDown(eventData);
         anim = anim = GetComponent<Animator>();
         anim.SetBool("Clicked", true);
-        playerCar.GetComponent<PlayerCar>().MoveCarDownPressed();
+        if (playerCar != null)
+            playerCar.GetComponent<PlayerCar>().MoveCarDownPressed();
     }
 
     public override void OnPointerUp(PointerEventData eventData)
     {
         base.OnPointerUp(eventData);
-        // Relies on the reference stored by the press; a release without an earlier press has
-        // none.
-        playerCar.GetComponent<PlayerCar>().MoveCarDownReleased();
+        // Relies on the reference stored by the press, which is empty when no player car was
+        // found.
+        if (playerCar != null)
+            playerCar.GetComponent<PlayerCar>().MoveCarDownReleased();
         anim.SetBool("Clicked", false);
     }
 }

@@ -19,15 +19,17 @@ public class CarInputUp : Button
         base.OnPointerDown(eventData);
         anim = anim = GetComponent<Animator>();
         anim.SetBool("Clicked", true);
-        playerCar.GetComponent<PlayerCar>().MoveCarUpPressed();
+        if (playerCar != null)
+            playerCar.GetComponent<PlayerCar>().MoveCarUpPressed();
     }
 
     public override void OnPointerUp(PointerEventData eventData)
     {
         base.OnPointerUp(eventData);
-        // Relies on the reference stored by the press; a release without an earlier press has
-        // none.
-        playerCar.GetComponent<PlayerCar>().MoveCarUpReleased();
+        // Relies on the reference stored by the press, which is empty when no player car was
+        // found.
+        if (playerCar != null)
+            playerCar.GetComponent<PlayerCar>().MoveCarUpReleased();
         anim.SetBool("Clicked", false);
 
     }
