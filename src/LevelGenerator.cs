@@ -268,8 +268,8 @@ public class LevelGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// Looks up the Lane once and caches it, because the moving-obstacle and health generators
-    /// index lane.laneposition directly.
+    /// Looks up the Lane once and caches it, because the moving-obstacle generators index
+    /// lane.laneposition directly; GenerateHealthPickup looks it up the same way.
     /// </summary>
     private void GenerateObstacles()
     {
@@ -288,9 +288,8 @@ public class LevelGenerator : MonoBehaviour
     private void GenerateFrontMovingObs()
     {
         float PositionX = c_FrontMovingObs.MinSpawnRange;
-        // RandomSpawnCount is called again on every loop test, so the iteration count can change
-        // while the loop runs.
-        for (int i = 0; i < c_FrontMovingObs.RandomSpawnCount(); i++)
+        int spawnCount = c_FrontMovingObs.RandomSpawnCount();
+        for (int i = 0; i < spawnCount; i++)
         {
 
             if (PositionX <= c_FrontMovingObs.MaxSpawnRange)
@@ -315,9 +314,8 @@ public class LevelGenerator : MonoBehaviour
     private void GenerateBackMovingObs()
     {
         float PositionX = c_BackMovingObs.MinSpawnRange;
-
-        // RandomSpawnCount is re-evaluated each pass here too.
-        for (int i0 = 0; i0 < c_BackMovingObs.RandomSpawnCount(); i0++)
+        int spawnCount = c_BackMovingObs.RandomSpawnCount();
+        for (int i0 = 0; i0 < spawnCount; i0++)
         {
             int spawn = UnityEngine.Random.Range(0, 4);
             float PositionY = lane.laneposition[spawn].transform.position.y;
@@ -617,6 +615,10 @@ public class LevelGenerator : MonoBehaviour
 
     private void GenerateHealthPickup()
     {
+        if (lane == null)
+        {
+            lane = FindObjectOfType<Lane>();
+        }
         float PositionX = ambulanceObjects.MinSpawnRange;
         for (int i = 0; i < ambulanceCount; i++)
         {
@@ -708,16 +710,15 @@ public class LevelGenerator : MonoBehaviour
         aiSpawners = FindObjectsOfType<AISpawner>();
 
         if (!b_SaveBotProfile) { return; }
-        // Indices 0 to 2 are assumed to exist; fewer than three AISpawner objects in the scene
-        // throws IndexOutOfRange. FindObjectsOfType order is not guaranteed, so which bot gets
-        // which spawner can vary.
+        // Bots go to as many of the first three spawners as the scene has. FindObjectsOfType order
+        // is not guaranteed, so which bot gets which spawner can vary.
         if (aiSpawners != null)
         {
-            if (aiSpawners[0] != null)
+            if (aiSpawners.Length > 0)
                 AssignAi(aiSpawners[0], Bot1);
-            if (aiSpawners[1] != null)
+            if (aiSpawners.Length > 1)
                 AssignAi(aiSpawners[1], Bot2);
-            if (aiSpawners[2] != null)
+            if (aiSpawners.Length > 2)
                 AssignAi(aiSpawners[2], Bot3);
         }
     }
