@@ -18,18 +18,18 @@ public class AsyncHelper
 
         // PostTask makes the request on the calling (main) thread; awaiting it yields the finished
         // tuple, so Item1 and Item2 here are taken from it.
-        var Task = await PostTask<T>(url,exitClass,form);
+        var response = await PostTask<T>(url,exitClass,form);
        
        Debug.Log("222222222222222222222222222222222222222222222222222222");
         // Reorders the tuple to (parsed object, status code) and drops the raw response text.
-        return (Task.Item2,Task.Item1);
+        return (response.Item2,response.Item1);
     }
 
 
     public async Task<(T,int)> GetReq<T>(string url,T exitClass)
     {
-        var Task = await GetTask<T>(url,exitClass);
-        return (Task.Item2,Task.Item1);
+        var response = await GetTask<T>(url,exitClass);
+        return (response.Item2,response.Item1);
     }
 
 
@@ -44,21 +44,21 @@ public class AsyncHelper
             // while the request is in flight.
             while (!Operation.isDone)
             {
-               await System.Threading.Tasks.Task.Yield();
+               await Task.Yield();
             }
 
 
             if (webRequest.result == UnityWebRequest.Result.Success)
             {
 
-                int ursCode =(int) webRequest.responseCode;
+                int statusCode =(int) webRequest.responseCode;
                 // Only an exact 200 is parsed; any other success code falls through to the generic
                 // 400 result.
-                if(ursCode == 200)
+                if(statusCode == 200)
                 {
                     string responseData = webRequest.downloadHandler.text; 
                     exitClass = JsonUtility.FromJson<T>(responseData);
-                    return (ursCode,exitClass,responseData);
+                    return (statusCode,exitClass,responseData);
                 }
 
             }
@@ -77,7 +77,7 @@ public class AsyncHelper
             Debug.Log("444444444444444444444444444444444444444444444444444444");
             while (!Operation.isDone)
             {
-               await System.Threading.Tasks.Task.Yield();
+               await Task.Yield();
             }
 
         Debug.Log("5555555555555555555555555555555555555555555555555555555");
@@ -86,12 +86,12 @@ public class AsyncHelper
             if (webRequest.result == UnityWebRequest.Result.Success)
             {
 
-                int ursCode =(int) webRequest.responseCode;
-                if(ursCode == 200)
+                int statusCode =(int) webRequest.responseCode;
+                if(statusCode == 200)
                 {
                     string responseData = webRequest.downloadHandler.text; 
                     exitClass = JsonUtility.FromJson<T>(responseData);
-                    return (ursCode,exitClass,responseData);
+                    return (statusCode,exitClass,responseData);
                 }
 
             }
