@@ -16,7 +16,7 @@ public class CarInputDown : Button
         // still found.
         playerCar = GameObject.FindGameObjectWithTag("Player");
         base.OnPointerDown(eventData);
-        anim = anim = GetComponent<Animator>();
+        anim = GetComponent<Animator>();
         anim.SetBool("Clicked", true);
         if (playerCar != null)
             playerCar.GetComponent<PlayerCar>().MoveCarDownPressed();
