@@ -272,7 +272,6 @@ public class Countdown : MonoBehaviour
     }
     void StartTimer()
     {
-        float startTime = Time.time;
         isTimerRunning = true;
     }
 

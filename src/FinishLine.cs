@@ -126,8 +126,7 @@ public class FinishLine : MonoBehaviour
             {
                 foreach (var aiCar in notPassedFinishlineAI)
                 {
-                    var time = 0f;
-                    RankManager.instance.AddRanking(aiCar.AiProfileName, Rank, false, time);
+                    RankManager.instance.AddRanking(aiCar.AiProfileName, Rank, false, 0f);
                     Rank++;
                 }
                 Debug.Log(notPassedFinishlineAI.Count);
@@ -165,7 +164,7 @@ public class FinishLine : MonoBehaviour
         if (raceOverCanvasScript == null)
         {
             // Instantiates the panel once; Win and Loose read from this instance afterward.
-            raceOverPanel = Instantiate(raceOverPanel) as GameObject;
+            raceOverPanel = Instantiate(raceOverPanel);
             raceOverCanvasScript = raceOverPanel.GetComponent<RaceOverCanvasScript>();
         }
         raceOverCanvasScript.SetPlayerTime(playerFinishTime);

@@ -206,11 +206,10 @@ public class LevelGenerator : MonoBehaviour
     /// </summary>
     private void GenerateTrack()
     {
-        var track = selectedChapter;
         string[] roads = { straightTrackPrefab1Path, straightTrackPrefab2Path };
         string start = startLinePrefabPath;
         string finish = finishLinePrefabPath;
-        switch (track)
+        switch (selectedChapter)
         {
             case ChapterLevel.DayCity:
                 roads = new[] { cityRoadTrackPrefab };
@@ -425,8 +424,7 @@ public class LevelGenerator : MonoBehaviour
         {
             if (laneType == LaneType.ONE)
             {
-                // The int overload already returns 0 to 3, so the FloorToInt has no effect.
-                switch (Mathf.FloorToInt(UnityEngine.Random.Range(0, 4)))
+                switch (UnityEngine.Random.Range(0, 4))
                 {
                     case 0:
                         child = StaticObjectInstentiating(0);
@@ -455,11 +453,7 @@ public class LevelGenerator : MonoBehaviour
                     parent.transform.SetParent(generatedObjectsParent.transform);
                     child.transform.SetParent(parent);
 
-                    StaticList temp = new StaticList
-                    {
-                        Obj = parent
-                    };
-                    staticLists.Add(temp);
+                    staticLists.Add(new StaticList { Obj = parent });
                 }
 
             }
@@ -467,7 +461,7 @@ public class LevelGenerator : MonoBehaviour
             {
                 // Six patterns, which form three lane pairs each listed in both orders; the parent
                 // takes child1's position.
-                switch (Mathf.FloorToInt(UnityEngine.Random.Range(0, 6)))
+                switch (UnityEngine.Random.Range(0, 6))
                 {
                     case 0:
                         child = StaticObjectInstentiating(0, Lane2);
@@ -511,18 +505,14 @@ public class LevelGenerator : MonoBehaviour
                     child.transform.SetParent(parent);
                     child1.transform.SetParent(parent);
 
-                    StaticList temp = new StaticList
-                    {
-                        Obj = parent
-                    };
-                    staticLists.Add(temp);
+                    staticLists.Add(new StaticList { Obj = parent });
 
                 }
             }
             if (laneType == LaneType.THREE)
             {
                 // Two three-lane patterns, covering lanes 0 to 2 or lanes 1 to 3.
-                switch (Mathf.FloorToInt(UnityEngine.Random.Range(0, 2)))
+                switch (UnityEngine.Random.Range(0, 2))
                 {
                     case 0:
                         child = StaticObjectInstentiating(0, Lane3);
@@ -549,11 +539,7 @@ public class LevelGenerator : MonoBehaviour
                     child1.transform.SetParent(parent);
                     child2.transform.SetParent(parent);
 
-                    StaticList temp = new StaticList
-                    {
-                        Obj = parent
-                    };
-                    staticLists.Add(temp);
+                    staticLists.Add(new StaticList { Obj = parent });
                 }
 
             }
@@ -627,9 +613,8 @@ public class LevelGenerator : MonoBehaviour
 
             if (PositionX <= ambulanceObjects.MaxSpawnRange)
             {
-                GameObject obs = ambulance;
                 Vector2 pos = new Vector2(PositionX, PositionY);
-                Instantiate(obs, pos, Quaternion.identity, generatedObjectsParent.transform);
+                Instantiate(ambulance, pos, Quaternion.identity, generatedObjectsParent.transform);
                 PositionX += ambulanceObjects.RandomGap();
             }
         }
@@ -729,7 +714,7 @@ public class LevelGenerator : MonoBehaviour
 
         aISpawner.carName = aiProfile.carName;
 
-        aISpawner.AiName = aiProfile.Profilename.ToString();
+        aISpawner.AiName = aiProfile.Profilename;
 
         aISpawner.LaneswitchProbabilty = aiProfile.LaneswitchProbabilty;
 

@@ -13,7 +13,7 @@ public class LoadPlayerCar : MonoBehaviour
         // Defaults to 0 when nothing is saved; a saved index must stay inside carPrefabs.
         int selectedCar = PlayerPrefs.GetInt("selectedCar");
         GameObject prefab = carPrefabs[selectedCar];
-        GameObject clone = Instantiate(prefab, spawnPoint.position, Quaternion.identity);
+        Instantiate(prefab, spawnPoint.position, Quaternion.identity);
     }
    
 }

@@ -157,7 +157,6 @@ public class PlayerProfile : MonoBehaviour
         SaveButton.interactable = false;
         ExitButton.interactable = false;
         gameDataManager = GameDataManager.instance;
-        var Updateprofile = new empty();
         WWWForm dataJSON = new WWWForm();
         dataJSON.AddField("username", Txt_ProfileName.text);
         Debug.Log("............................................................Corutine Started");
