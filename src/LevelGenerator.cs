@@ -196,7 +196,7 @@ public class LevelGenerator : MonoBehaviour
     /// Set once every remaining static group is Taken; GenerateStaticObstacles loops until this
     /// flips, and DeleteStaticObstacles resets it.
     /// </summary>
-    private bool T;
+    private bool allStaticGroupsTaken;
     private int FrontMovingObsCount;
     private int BackMovingObsCount;
 
@@ -314,7 +314,7 @@ public class LevelGenerator : MonoBehaviour
     {
         float PositionX = c_BackMovingObs.MinSpawnRange;
         int spawnCount = c_BackMovingObs.RandomSpawnCount();
-        for (int i0 = 0; i0 < spawnCount; i0++)
+        for (int i = 0; i < spawnCount; i++)
         {
             int spawn = UnityEngine.Random.Range(0, 4);
             float PositionY = lane.laneposition[spawn].transform.position.y;
@@ -348,10 +348,10 @@ public class LevelGenerator : MonoBehaviour
         if (staticLists.Count > 0)
         {
             PositionX = StaticObs.MinSpawnRange;
-            // Ends only when TakeStaticObjFromList sets T, so the list must eventually contain no
-            // untaken groups. That happens once groups are either placed or removed for falling
-            // past the limits.
-            while (!T)
+            // Ends only when TakeStaticObjFromList sets allStaticGroupsTaken, so the list must
+            // eventually contain no untaken groups. That happens once groups are either placed or
+            // removed for falling past the limits.
+            while (!allStaticGroupsTaken)
             {
                 TakeStaticObjFromList();
             }
@@ -410,7 +410,7 @@ public class LevelGenerator : MonoBehaviour
 
         if (count == 0)
         {
-            T = true;
+            allStaticGroupsTaken = true;
         }
     }
 
@@ -773,7 +773,7 @@ public class LevelGenerator : MonoBehaviour
 
     private void DeleteStaticObstacles()
     {
-        T = false;
+        allStaticGroupsTaken = false;
         // The layout cursor and the completion flag reset even when there is no list, so the next
         // generation starts at MinSpawnRange.
         PositionX = StaticObs.MinSpawnRange;

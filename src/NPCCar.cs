@@ -21,7 +21,7 @@ public class NPCCar : MonoBehaviour
     /// 4) and the four lane tags.
     /// </summary>
     public int randomNumber;
-    private GameObject Lane;
+    private GameObject laneObject;
 
     [SerializeField] private float carUpSpeed = 0.5f;
 
@@ -50,7 +50,7 @@ public class NPCCar : MonoBehaviour
     }
     private void Start()
     {
-        Lane = GameObject.FindWithTag("Lane");
+        laneObject = GameObject.FindWithTag("Lane");
         mainCamera = Camera.main;
         spriteRenderer = GetComponent<SpriteRenderer>();
     }
@@ -74,7 +74,7 @@ public class NPCCar : MonoBehaviour
             backWheelTransform.Rotate(Vector3.forward * (currentcarSpeed * 50));
             // Lerp eases y toward the target lane; carUpSpeed 0.5 at 60 fps closes about 0.8% of
             // the gap per frame.
-            transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, Lane.GetComponent<Lane>().laneposition[randomNumber].position.y, carUpSpeed * Time.deltaTime));
+            transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, laneObject.GetComponent<Lane>().laneposition[randomNumber].position.y, carUpSpeed * Time.deltaTime));
         }
         if (!IsReverseDrive)
         {
@@ -86,7 +86,7 @@ public class NPCCar : MonoBehaviour
             RaycastHit2D hit = Physics2D.Raycast((Vector2)transform.position + new Vector2(1.3f, 0.2f), Vector2.right, 3f);
 
             // Move the car up or down
-            transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, Lane.GetComponent<Lane>().laneposition[randomNumber].position.y, carUpSpeed * Time.deltaTime));
+            transform.position = new Vector3(transform.position.x, Mathf.Lerp(transform.position.y, laneObject.GetComponent<Lane>().laneposition[randomNumber].position.y, carUpSpeed * Time.deltaTime));
 
 
             if (hit.collider != null)

@@ -157,10 +157,10 @@ public class PlayerProfile : MonoBehaviour
         SaveButton.interactable = false;
         ExitButton.interactable = false;
         gameDataManager = GameDataManager.instance;
-        WWWForm dataJSON = new WWWForm();
-        dataJSON.AddField("username", Txt_ProfileName.text);
+        WWWForm form = new WWWForm();
+        form.AddField("username", Txt_ProfileName.text);
         Debug.Log("............................................................Corutine Started");
-        using UnityWebRequest webRequest = UnityWebRequest.Post(gameDataManager.Link.Link_SaveProfileImage() + gameDataManager.DataHolder.data._id, dataJSON);
+        using UnityWebRequest webRequest = UnityWebRequest.Post(gameDataManager.Link.Link_SaveProfileImage() + gameDataManager.DataHolder.data._id, form);
         webRequest.SetRequestHeader("Authorization", "Bearer " + gameDataManager.DataHolder.access_token);
 
         yield return webRequest.SendWebRequest();

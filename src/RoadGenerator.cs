@@ -18,18 +18,18 @@ public class RoadGenerator : MonoBehaviour
 
         for (int i = 0; i < totalRoadSegments; i++)
         {
-            GameObject currentPrefab;
+            GameObject roadSegment;
             if (i % 2 == 0)
             {
-                currentPrefab = Instantiate(desertRoad1);
+                roadSegment = Instantiate(desertRoad1);
             }
             else
             {
-                currentPrefab = Instantiate(desertRoad2);
+                roadSegment = Instantiate(desertRoad2);
             }
 
-            currentPrefab.transform.position = new Vector3(0f, 0f, i * roadLength);
-            currentPrefab.transform.parent = this.transform;
+            roadSegment.transform.position = new Vector3(0f, 0f, i * roadLength);
+            roadSegment.transform.parent = this.transform;
         }
     }
 
